@@ -59,12 +59,12 @@ namespace Rensatix.WFServer
 		{
 					if (m_objIncident != null) 
 					{
-						Marshal.ReleaseComObject(m_objIncident);
+						if (Marshal.IsComObject(m_objIncident)) Marshal.ReleaseComObject(m_objIncident);
 					}
 
                     if (m_objIRInfo != null)
                     {
-                        Marshal.ReleaseComObject(m_objIRInfo);
+                        if (Marshal.IsComObject(m_objIRInfo)) Marshal.ReleaseComObject(m_objIRInfo);
                     }
 		}
 
@@ -106,7 +106,7 @@ namespace Rensatix.WFServer
             if (m_objIRInfo != null)
             {
                 Tracer.Trace(this, "m_objIRInfo isn't null, going to release", Tracer.Level.Info);
-                return Marshal.ReleaseComObject(m_objIRInfo);
+                return Marshal.IsComObject(m_objIRInfo) ? Marshal.ReleaseComObject(m_objIRInfo) : 0;
             }
             return 0;
         }
@@ -292,7 +292,7 @@ namespace Rensatix.WFServer
 				}
 				if(m_objIncident != null)
 				{
-					Marshal.ReleaseComObject(m_objIncident);
+					if (Marshal.IsComObject(m_objIncident)) Marshal.ReleaseComObject(m_objIncident);
 				}
 				m_objIncident = new MGlobalStructsLib.MCUIncidentClass();
 				m_objIncident.DeSerialize((object)objIncident);
@@ -310,7 +310,7 @@ namespace Rensatix.WFServer
 			{
 				if ( IServ != null)
 				{
-					Marshal.ReleaseComObject(IServ);
+					if (Marshal.IsComObject(IServ)) Marshal.ReleaseComObject(IServ);
 				}
 				
 				System.GC.Collect();
@@ -393,7 +393,7 @@ namespace Rensatix.WFServer
 			{
                 if (IServ != null)
                 {
-                    Marshal.ReleaseComObject(IServ);
+                    if (Marshal.IsComObject(IServ)) Marshal.ReleaseComObject(IServ);
                 }
 			}
 		}
@@ -439,7 +439,7 @@ namespace Rensatix.WFServer
 			{
                 if (IServ != null)
                 {
-                    Marshal.ReleaseComObject(IServ);
+                    if (Marshal.IsComObject(IServ)) Marshal.ReleaseComObject(IServ);
                 }
 			}
 		}
@@ -483,7 +483,7 @@ namespace Rensatix.WFServer
 			{
                 if (IServ != null)
                 {
-                    Marshal.ReleaseComObject(IServ);
+                    if (Marshal.IsComObject(IServ)) Marshal.ReleaseComObject(IServ);
                 }
 			}
 		}
@@ -546,7 +546,7 @@ namespace Rensatix.WFServer
             {
                 if (IServ != null)
                 {
-                    Marshal.ReleaseComObject(IServ);
+                    if (Marshal.IsComObject(IServ)) Marshal.ReleaseComObject(IServ);
                 }
             }
         }
@@ -873,8 +873,8 @@ namespace Rensatix.WFServer
             }
             catch (Exception)
             { }
-            Marshal.ReleaseComObject(objProcessdb);
-            Marshal.ReleaseComObject(objWfVars);
+            if (Marshal.IsComObject(objProcessdb)) Marshal.ReleaseComObject(objProcessdb);
+            if (Marshal.IsComObject(objWfVars)) Marshal.ReleaseComObject(objWfVars);
             return  (string[])vars.ToArray(typeof(string));
         }
 
@@ -905,7 +905,7 @@ namespace Rensatix.WFServer
                 {
                     nStepStatus = (int)UServLib.WFSTEP_STATUS.WF_ACT_COND_FALSE; 
                 }
-                Marshal.ReleaseComObject(objIn);
+                if (Marshal.IsComObject(objIn)) Marshal.ReleaseComObject(objIn);
                 return true; 
             }
 			catch(Exception)
@@ -956,7 +956,7 @@ namespace Rensatix.WFServer
                 }
                 if (objIOEInc != null)
                 {
-                    Marshal.ReleaseComObject(objIOEInc);
+                    if (Marshal.IsComObject(objIOEInc)) Marshal.ReleaseComObject(objIOEInc);
                 }
                 return false;
             }
@@ -983,23 +983,23 @@ namespace Rensatix.WFServer
                     }
                     if (objIOEInc != null)
                     {
-                        Marshal.ReleaseComObject(objIOEInc);
+                        if (Marshal.IsComObject(objIOEInc)) Marshal.ReleaseComObject(objIOEInc);
                     }
                     if (objIOETask != null)
                     {
-                        Marshal.ReleaseComObject(objIOETask);
+                        if (Marshal.IsComObject(objIOETask)) Marshal.ReleaseComObject(objIOETask);
                     }
                     return false;
                 }
                 if (objIOETask != null)
                 {
-                    Marshal.ReleaseComObject(objIOETask);
+                    if (Marshal.IsComObject(objIOETask)) Marshal.ReleaseComObject(objIOETask);
                 }
 
             }
             if (objIOEInc != null)
             {
-                Marshal.ReleaseComObject(objIOEInc);
+                if (Marshal.IsComObject(objIOEInc)) Marshal.ReleaseComObject(objIOEInc);
             }
             return true;
         }
@@ -1092,11 +1092,11 @@ namespace Rensatix.WFServer
             {
                 if (m_objIncident != null)
                 {
-                    Marshal.ReleaseComObject(m_objIncident);
+                    if (Marshal.IsComObject(m_objIncident)) Marshal.ReleaseComObject(m_objIncident);
                 }
                 if (m_objIncStatus != null)
                 {
-                    Marshal.ReleaseComObject(m_objIncStatus);
+                    if (Marshal.IsComObject(m_objIncStatus)) Marshal.ReleaseComObject(m_objIncStatus);
                 }
             }
 
@@ -1129,7 +1129,7 @@ namespace Rensatix.WFServer
                 {
                     if (pUMTRes != null)
                     {
-                        Marshal.ReleaseComObject(pUMTRes);
+                        if (Marshal.IsComObject(pUMTRes)) Marshal.ReleaseComObject(pUMTRes);
                     }
                 }
             }
@@ -1254,7 +1254,7 @@ namespace Rensatix.WFServer
                  {
                      if (m_objTask != null)
                      {
-                         Marshal.ReleaseComObject(m_objTask);
+                         if (Marshal.IsComObject(m_objTask)) Marshal.ReleaseComObject(m_objTask);
                      }
                  }
                

@@ -26,8 +26,8 @@ namespace Rensatix.OC
 			{
 				m_strDepartmentName = value ;
 				if ((m_strDepartmentID != null)) return;
-				OrgChart newObj =new OrgChartClass() ;
-				((IOrgChart)newObj).GetDepartmentID((byte)0, 0u, m_strDepartmentName, ref m_strDepartmentID ) ;
+				ULTOCLib.OrgChart newObj =new ULTOCLib.OrgChartClass() ;
+				((ULTOCLib.IOrgChart)newObj).GetDepartmentID((byte)0, 0u, m_strDepartmentName, ref m_strDepartmentID ) ;
 
 			}
 		}
@@ -60,8 +60,8 @@ namespace Rensatix.OC
             object objArr = null;
 			try
 			{
-				OrgChart newObj =new OrgChartClass() ;
-				((IOrgChart)newObj).GetDepartments ((byte)0, 0u, m_strDepartmentID, ref objArr) ;
+				ULTOCLib.OrgChart newObj =new ULTOCLib.OrgChartClass() ;
+				((ULTOCLib.IOrgChart)newObj).GetDepartments ((byte)0, 0u, m_strDepartmentID, ref objArr) ;
 				byte[] dataArr	= (byte[])objArr ;
 				MemoryStream ms ;
 				ms				= new MemoryStream(dataArr) ;
@@ -87,7 +87,7 @@ namespace Rensatix.OC
 					br.ReadInt32() ;
 					subDepts[i] = newDep ;
 				}
-				Marshal.ReleaseComObject(newObj) ;
+				if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 				Tracer.Trace ( this , "Return... True") ;
 				return true ;
 			}
@@ -128,8 +128,8 @@ namespace Rensatix.OC
 			string strDeptName = null;
 			try
 			{
-				OrgChart objOrgChart =new OrgChartClass() ;
-				((IOrgChart)objOrgChart).GetPersonBelow ((byte)0, 0u, -1, m_strDepartmentID, ref objArr) ;
+				ULTOCLib.OrgChart objOrgChart =new ULTOCLib.OrgChartClass() ;
+				((ULTOCLib.IOrgChart)objOrgChart).GetPersonBelow ((byte)0, 0u, -1, m_strDepartmentID, ref objArr) ;
 				byte[] dataArr	= (byte[])objArr ;
 				MemoryStream ms ;
 				ms				= new MemoryStream(dataArr) ;
@@ -169,7 +169,7 @@ namespace Rensatix.OC
 							break ;
 						default	:
 							//department name
-							((IOrgChart)objOrgChart).GetPersonDepartment((byte)0, 0u, newUser.nUserID, ref strDeptName) ;
+							((ULTOCLib.IOrgChart)objOrgChart).GetPersonDepartment((byte)0, 0u, newUser.nUserID, ref strDeptName) ;
 							newUser.strDepartmentName = strDeptName ;
 							objTempUsers[i] = newUser ;
 							nValidCount++ ;							
@@ -186,7 +186,7 @@ namespace Rensatix.OC
 						k++;
 					}
 				}
-				Marshal.ReleaseComObject(objOrgChart) ;
+				if (Marshal.IsComObject(objOrgChart)) Marshal.ReleaseComObject(objOrgChart) ;
 			}
 			catch(COMException ex)
 			{
@@ -229,12 +229,12 @@ namespace Rensatix.OC
 					Tracer.Trace ( this , "Return... False") ;
 					return false ;
 				}
-				OrgChart newObj =new OrgChartClass() ;
-				((IOrgChart)newObj).GetDepartmentMembers2 ((byte)0, 0u, m_strDepartmentName, ref objArr);
+				ULTOCLib.OrgChart newObj =new ULTOCLib.OrgChartClass() ;
+				((ULTOCLib.IOrgChart)newObj).GetDepartmentMembers2 ((byte)0, 0u, m_strDepartmentName, ref objArr);
 				if ((objArr == null)) 
 				{
 					UserList = null ;
-					Marshal.ReleaseComObject(newObj) ;
+					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 					Tracer.Trace ( this , "Return... False") ;
 					return false ;
 				}
@@ -302,7 +302,7 @@ namespace Rensatix.OC
 						k++;
 					}
 				}
-				Marshal.ReleaseComObject(newObj) ;
+				if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 				Tracer.Trace ( this , "Return... True") ;
 				return true ;
 			}
@@ -394,9 +394,9 @@ namespace Rensatix.OC
 			object objArr = null;
 			try
 			{
-				OrgChart objOrgChart = new OrgChartClass();
-				if (this.strDepartmentID == null || this.strDepartmentID == "") ((IOrgChart)objOrgChart).GetDepartmentID((byte)0, 0u, this.strDepartmentName, ref this.m_strDepartmentID);
-				((IOrgChart)objOrgChart).GetDepartmentMembers ((byte)0, 0u, this.m_strDepartmentID, ref objArr);
+				ULTOCLib.OrgChart objOrgChart =new ULTOCLib.OrgChartClass();
+				if (this.strDepartmentID == null || this.strDepartmentID == "") ((ULTOCLib.IOrgChart)objOrgChart).GetDepartmentID((byte)0, 0u, this.strDepartmentName, ref this.m_strDepartmentID);
+				((ULTOCLib.IOrgChart)objOrgChart).GetDepartmentMembers ((byte)0, 0u, this.m_strDepartmentID, ref objArr);
 				byte[] dataArr	= (byte[])objArr ;
 				MemoryStream ms ;
 				ms				= new MemoryStream(dataArr) ;
@@ -450,7 +450,7 @@ namespace Rensatix.OC
 					}
 					
 				}
-				Marshal.ReleaseComObject(objOrgChart) ;
+				if (Marshal.IsComObject(objOrgChart)) Marshal.ReleaseComObject(objOrgChart) ;
 				Tracer.Trace ( this , "Return... True") ;
 				return true ;
 			}

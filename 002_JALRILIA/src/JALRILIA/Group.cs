@@ -113,18 +113,18 @@ namespace Rensatix.OC
 		internal bool GetGroupMembers()
 		{
 			Tracer.Trace ( this , "Start...") ;
-			OrgChart newObj ;
+			ULTOCLib.OrgChart newObj ;
 			object objArr = null;
 			try
 			{
-				newObj =new OrgChartClass() ;
+				newObj =new ULTOCLib.OrgChartClass() ;
 				try
 				{
-					((IOrgChart)newObj).GetAllGroupPersonsWithWeights((byte)0, 0u, m_strGroupName, ref objArr) ;
+					((ULTOCLib.IOrgChart)newObj).GetAllGroupPersonsWithWeights((byte)0, 0u, m_strGroupName, ref objArr) ;
 				}
 				catch(COMException ex)
 				{
-					Marshal.ReleaseComObject(newObj) ;
+					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 					if (ex.ErrorCode == -2147467259) 
 					{
 						string exStr = Resources.GetString("Error2") ;
@@ -161,14 +161,14 @@ namespace Rensatix.OC
 						m_GroupMembers[i] = newMember ;
 						
 					}
-					Marshal.ReleaseComObject(newObj) ;
+					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 					Tracer.Trace ( this , "Return... True") ;
 					return true ;
 				}
 				else
 				{
 					m_GroupMembers = null ;
-					Marshal.ReleaseComObject(newObj) ;
+					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 					Tracer.Trace ( this , "Return... False") ;
 					return false ;
 				}

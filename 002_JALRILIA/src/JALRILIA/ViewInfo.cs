@@ -1,5 +1,4 @@
 using System;
-using Rensatix.WFServer.TasklistView;
 using Rensatix.WFServer;
 
 

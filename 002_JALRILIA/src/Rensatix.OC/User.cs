@@ -148,7 +148,7 @@ namespace Rensatix.OC
 		/// <returns>True</returns>
 		public bool GetViewList( out string[] listOfViews)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				ULTOCLib.OrgChartClass cOrgChart		= new ULTOCLib.OrgChartClass();
@@ -168,7 +168,7 @@ namespace Rensatix.OC
 				System.IO.BinaryReader		BinReader				= new System.IO.BinaryReader(sysMemoryStream);
 				System.IO.MemoryStream		sysMemoryStream1			= new System.IO.MemoryStream(record);
 				System.IO.BinaryReader		BinRecordReader				= new System.IO.BinaryReader(sysMemoryStream1);
-				Rensatix.OC.GeneralFuncs.strFuncs	objGenFuncs				= new Rensatix.OC.GeneralFuncs.strFuncs();
+				GeneralFuncs.strFuncs	objGenFuncs				= new GeneralFuncs.strFuncs();
 				
 				System.Int16	objMINOR = BinRecordReader.ReadInt16();
 				System.Int16	objMAJOR = BinRecordReader.ReadInt16();
@@ -288,9 +288,9 @@ namespace Rensatix.OC
 						}
 					}
 				}
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
 
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException)
@@ -304,7 +304,7 @@ namespace Rensatix.OC
 				{
 					listOfViews[i] = Views[i].m_strViewName;
 				}
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch
@@ -318,14 +318,14 @@ namespace Rensatix.OC
 				{
 					listOfViews[i] = Views[i].m_strViewName;
 				}
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 		}
 			
 		public bool GetDepartment( out string strDepartment)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				int nPersonId		= 0;
@@ -346,8 +346,8 @@ namespace Rensatix.OC
 					0,
 					nUserID,
 					out strDepartment);
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
@@ -372,7 +372,7 @@ namespace Rensatix.OC
 
 		public bool GetUserDepartments(out Department[] DepartmentList)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				object Data = null;
@@ -404,12 +404,12 @@ namespace Rensatix.OC
 						DepartmentList[i] = oDepartment;
 
 					}
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-					Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+					Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 					return true;
 				}
 				DepartmentList = null;
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
@@ -429,13 +429,13 @@ namespace Rensatix.OC
 				DepartmentList = null;
 				throw new System.Exception(Ex.Message);
 			}
-			Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 			return false;
 		}
 
 		public bool GetUserGroups(out Group[] GroupList)
 		{
-			Tracer.Trace(this,"Started",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Started",Rensatix.Tracer.Level.Always);
 			try
 			{
 				object Data = null;
@@ -461,12 +461,12 @@ namespace Rensatix.OC
 						GroupList[i] = oGroup;
 
 					}
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-					Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+					Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 					return true;
 				}
 				GroupList = null;
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
@@ -486,13 +486,13 @@ namespace Rensatix.OC
 				GroupList = null;
 				throw new System.Exception(Ex.Message);
 			}
-			Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 			return false;
 		}
 
 		public bool GetUserJFGs(out Group[] JFGList)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				object Data = null;
@@ -529,12 +529,12 @@ namespace Rensatix.OC
 
 					JFGList = (Group[])al.ToArray(typeof(Group));
 
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-					Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+					Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 					return true;
 				}
 				JFGList = null;
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
@@ -554,7 +554,7 @@ namespace Rensatix.OC
 				JFGList = null;
 				throw new System.Exception(Ex.Message);
 			}
-			Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 			return false;
 		}
 
@@ -569,7 +569,7 @@ namespace Rensatix.OC
 		/// </example>
 		public bool GetSupervisor(out string  strSupervisor)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				ULTOCLib.OrgChart	cOrgChart			= new ULTOCLib.OrgChartClass();
@@ -579,8 +579,8 @@ namespace Rensatix.OC
 					0, 
 					m_strUserName, 
 					out strSupervisor);
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
@@ -605,7 +605,7 @@ namespace Rensatix.OC
 
 		public bool GetSupervisorInDepartment(string strDepartment, out string strSupervisor)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				string strJobID = string.Empty;
@@ -626,12 +626,12 @@ namespace Rensatix.OC
 						0, 
 						System.Convert.ToInt32(strJobID), 
 						out strSupervisor);
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-					Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+					Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 					return true;
 				}
 				strSupervisor = string.Empty;
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
 			}
 			catch (System.Runtime.InteropServices.COMException comEx)
 			{
@@ -651,7 +651,7 @@ namespace Rensatix.OC
 				strSupervisor = "";
 				throw new System.Exception(ex.Message + System.Environment.StackTrace + ex.StackTrace);
 			}
-			Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 			return false;
 		}
 
@@ -659,7 +659,7 @@ namespace Rensatix.OC
 					string strJobFunction,
 					out string strSupervisor)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				strSupervisor = string.Empty;
@@ -669,7 +669,7 @@ namespace Rensatix.OC
 				int nIndex = strJobFunction.IndexOf("\\");
 				if (nIndex <= 0) 
 				{
-					Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
 				}
 
@@ -687,43 +687,43 @@ namespace Rensatix.OC
 				{
 					int nJobID = (int)nJFGID;
 					cOrgChart.GetSupervisorFromID(0, 0, nJobID, out strSupervisor); 
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-					Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+					Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 					return true;
 				}
 				
 				strSupervisor = string.Empty;
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
 			}
 			catch (System.Runtime.InteropServices.COMException comEx)
 			{
 				strSupervisor = null;
 				if (comEx.ErrorCode == unchecked((int)(-2147467259)))
 				{
-					Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
 				}
-				Tracer.Trace(this,"Return... Exception",Rensatix.OC.Tracer.Level.Always);
+				Tracer.Trace(this,"Return... Exception",Rensatix.Tracer.Level.Always);
 				throw new System.Runtime.InteropServices.COMException(comEx.Message, -1);
 			}
 			catch (System.Exception ex)
 			{
 				strSupervisor = null;
-				Tracer.Trace(this,"Return... Exception",Rensatix.OC.Tracer.Level.Always);
+				Tracer.Trace(this,"Return... Exception",Rensatix.Tracer.Level.Always);
 				throw new System.Exception(ex.Message);
 			}
-			Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 			return false;
 		}
 
 		public bool SetPersonFullName(string strFullName)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				if(m_strUserName==null || m_strUserName==string.Empty || strFullName==null || strFullName==string.Empty || strFullName==m_strUserFullName)
 				{
-					Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
 				}
 				ULTOCLib.OrgChart	cOrgChart			= new ULTOCLib.OrgChartClass();
@@ -733,30 +733,30 @@ namespace Rensatix.OC
 					0, 
 					m_strUserName, 
 					strFullName);
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
 				{
-					Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
 				}
-				Tracer.Trace(this,"Return... Exception",Rensatix.OC.Tracer.Level.Always);
+				Tracer.Trace(this,"Return... Exception",Rensatix.Tracer.Level.Always);
 				throw new System.Runtime.InteropServices.COMException(COMEx.Message, -1);
 			}
 			catch(System.Exception Ex)
 			{
-				Tracer.Trace(this,"Return... Exception",Rensatix.OC.Tracer.Level.Always);
+				Tracer.Trace(this,"Return... Exception",Rensatix.Tracer.Level.Always);
 				throw new System.Exception(Ex.Message);
 			}
 		}
 
 		public bool GetSubOrdinates(out User[] SubOrdinatesArr)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				object Data = null;
@@ -782,7 +782,7 @@ namespace Rensatix.OC
 				byte[] buffer = (byte[])Data;
 				System.IO.MemoryStream		sysMemoryStream			= new System.IO.MemoryStream(buffer);
 				System.IO.BinaryReader		BinReader				= new System.IO.BinaryReader(sysMemoryStream);
-				Rensatix.OC.GeneralFuncs.strFuncs	objGenFuncs				= new Rensatix.OC.GeneralFuncs.strFuncs();
+				GeneralFuncs.strFuncs	objGenFuncs				= new GeneralFuncs.strFuncs();
 
 				uint nSize = BinReader.ReadUInt32();
 				if(nSize>=1)
@@ -828,8 +828,8 @@ namespace Rensatix.OC
 				{
 					SubOrdinatesArr =null;
 				}
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
@@ -837,7 +837,7 @@ namespace Rensatix.OC
 				SubOrdinatesArr = null;
 				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
 				{
-					Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
 				}
 				throw new System.Runtime.InteropServices.COMException(COMEx.Message, -1);
@@ -851,7 +851,7 @@ namespace Rensatix.OC
 
 		public bool GetOCSubOrdinates(out System.Collections.ArrayList lstSubOrdinates)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			lstSubOrdinates = null;
 			try
 			{
@@ -896,7 +896,7 @@ namespace Rensatix.OC
 				byte[] buffer = (byte[])Data;
 				System.IO.MemoryStream		sysMemoryStream			= new System.IO.MemoryStream(buffer);
 				System.IO.BinaryReader		BinReader				= new System.IO.BinaryReader(sysMemoryStream);
-				Rensatix.OC.GeneralFuncs.strFuncs	objGenFuncs				= new Rensatix.OC.GeneralFuncs.strFuncs();
+				GeneralFuncs.strFuncs	objGenFuncs				= new GeneralFuncs.strFuncs();
 
 				uint nSize = BinReader.ReadUInt32();
 				if(nSize>=1)
@@ -955,15 +955,15 @@ namespace Rensatix.OC
 						}
 					}
 				}
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
 				{
-					Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
 				}
 				throw new System.Runtime.InteropServices.COMException(COMEx.Message, -1);
@@ -979,7 +979,7 @@ namespace Rensatix.OC
 		{
 			System.IO.MemoryStream memStream = new System.IO.MemoryStream(data);
 			System.IO.BinaryReader BinReader				= new System.IO.BinaryReader(memStream);
-			Rensatix.OC.GeneralFuncs.strFuncs strDecoder				= new Rensatix.OC.GeneralFuncs.strFuncs();
+			GeneralFuncs.strFuncs strDecoder				= new GeneralFuncs.strFuncs();
 			uint	Size							= BinReader.ReadUInt32();
 			int nOccurance = 0;
 
@@ -1007,7 +1007,7 @@ namespace Rensatix.OC
 
 		public bool GetManager( out string strManager)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				ULTOCLib.OrgChart	cOrgChart			= new ULTOCLib.OrgChartClass();
@@ -1017,8 +1017,8 @@ namespace Rensatix.OC
 					0, 
 					m_strUserName, 
 					out strManager);
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
@@ -1045,7 +1045,7 @@ namespace Rensatix.OC
 					string strDepartment, 
 					out string strManager)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				string strJobID = string.Empty;
@@ -1066,12 +1066,12 @@ namespace Rensatix.OC
 						0, 
 						System.Convert.ToInt32(strJobID), 
 						out strManager);
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-					Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+					Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 					return true;
 				}
 				strManager = string.Empty;
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
 			}
 			catch (System.Runtime.InteropServices.COMException comEx)
 			{
@@ -1091,14 +1091,14 @@ namespace Rensatix.OC
 				strManager = "";
 				throw new System.Exception(ex.Message);
 			}
-			Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 			return false;
 		}
 
 		public void GetUserRights(
 					out int lRights)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 
 			lRights = UserRights.ACCESS_ALL_USER_RIGHTS;
 
@@ -1110,7 +1110,7 @@ namespace Rensatix.OC
 					0, 
 					0, 
 					m_strUserName);
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cSecurity);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cSecurity)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cSecurity);
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
@@ -1128,12 +1128,12 @@ namespace Rensatix.OC
 			{
 				throw new System.Exception(Ex.Message);
 			}
-			Tracer.Trace(this,"Returinng",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Returinng",Rensatix.Tracer.Level.Always);
 		}
 
 		public bool GetExactCaseUser(string strUserName, out string strExactUser)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				ULTOCLib.OrgChart		cOrgChart			= new ULTOCLib.OrgChartClass();
@@ -1143,8 +1143,8 @@ namespace Rensatix.OC
 					0, 
 					strUserName, 
 					out strExactUser);
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
@@ -1180,7 +1180,7 @@ namespace Rensatix.OC
 		/// </returns>
 		public bool IsMemberOfGroup(string strGroupName)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 
 			try
 			{
@@ -1204,21 +1204,21 @@ namespace Rensatix.OC
 					{
 						if(strGroup.ToLower()==strGroupName)
 						{
-							System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-							Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+							if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+							Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 							return true;
 						}
 					}
 				}
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-				Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 				return false;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
 				{
-					Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
 				}
 				throw new System.Runtime.InteropServices.COMException(COMEx.Message, -1);
@@ -1231,7 +1231,7 @@ namespace Rensatix.OC
 
 		public bool GetUserPrefs(out UserPreferences UserPrefs)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				ULTOCLib.OrgChart		cOrgChart			= new ULTOCLib.OrgChartClass();
@@ -1260,7 +1260,7 @@ namespace Rensatix.OC
 
 					if(record.Length == 0)
 					{
-						Tracer.Trace(this,"Return... False",Rensatix.OC.Tracer.Level.Always);
+						Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 						return true;
 					}
 
@@ -1269,7 +1269,7 @@ namespace Rensatix.OC
 					System.IO.BinaryReader		BinReader				= new System.IO.BinaryReader(sysMemoryStream);
 					System.IO.BinaryReader		BinRecordReader			= new System.IO.BinaryReader(sysMemoryStream1);
 
-					Rensatix.OC.GeneralFuncs.strFuncs	objGenFuncs			= new Rensatix.OC.GeneralFuncs.strFuncs();
+					GeneralFuncs.strFuncs	objGenFuncs			= new GeneralFuncs.strFuncs();
 
 					System.Int16 nMINOR		= BinRecordReader.ReadInt16();
 					System.Int16 nMAJOR		= BinRecordReader.ReadInt16();
@@ -1349,8 +1349,8 @@ namespace Rensatix.OC
 						}
 					}
 				}
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
@@ -1373,7 +1373,7 @@ namespace Rensatix.OC
 
 		public bool SetUserPrefs(UserPreferences oUserPref)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				ULTOCLib.OrgChart		cOrgChart			= new ULTOCLib.OrgChartClass();
@@ -1383,7 +1383,7 @@ namespace Rensatix.OC
 				System.IO.FileStream	sysFileStreamTemp		= sysFileInfo.OpenWrite();
 				System.IO.BinaryWriter	BinWriteredTmp			= new System.IO.BinaryWriter(sysFileStreamTemp);
 
-				Rensatix.OC.GeneralFuncs.strFuncs		objGenFuncs				= new Rensatix.OC.GeneralFuncs.strFuncs();
+				GeneralFuncs.strFuncs		objGenFuncs				= new GeneralFuncs.strFuncs();
 
 				System.Int16 MINOR						= 5;
 				System.Int16 MAJOR						= 3;
@@ -1478,8 +1478,8 @@ namespace Rensatix.OC
 					oUserPref.strUserName, 
 					oUserPref.strEmail, 
 					tmpObj);
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
@@ -1499,7 +1499,7 @@ namespace Rensatix.OC
 
 		public bool AssignAllCurrentTasks(string strAssignedTo)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			UServLib.UTLServ	cWFServer		= null;
 			try
 			{
@@ -1513,7 +1513,7 @@ namespace Rensatix.OC
 					strAssignedTo,
 					System.String.Empty,
 					null);
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
@@ -1533,14 +1533,14 @@ namespace Rensatix.OC
 			{
 				if(cWFServer!=null)
 				{
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cWFServer);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cWFServer)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cWFServer);
 				}
 			}
 		}
 
 		public bool AssignAllFutureTasks(string strAssignedTo, double DateAssignedUntil)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			UServLib.UTLServ	cWFServer		= null;
 			try
 			{
@@ -1566,7 +1566,7 @@ namespace Rensatix.OC
 						strAssignedTo,
 						dateAssign);
 				}
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
@@ -1586,7 +1586,7 @@ namespace Rensatix.OC
 			{
 				if(cWFServer!=null)
 				{
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cWFServer);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cWFServer)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cWFServer);
 				}
 			}
 		}
@@ -1594,13 +1594,13 @@ namespace Rensatix.OC
 
 		public bool GetTaskListView(string strViewName,out Rensatix.WFServer.TasklistView taskListViewObj)
 		{
-			Tracer.Trace(this,"Start...",Rensatix.OC.Tracer.Level.Always);
+			Tracer.Trace(this,"Start...",Rensatix.Tracer.Level.Always);
 			try
 			{
 				Rensatix.WFServer.Tasklist objTaskList1 = new Rensatix.WFServer.Tasklist();
 				objTaskList1.LoadViewTasks(m_strUserName,strViewName);
 				taskListViewObj = objTaskList1.TasklistViewObj;
-				Tracer.Trace(this,"Return... True",Rensatix.OC.Tracer.Level.Always);
+				Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 				return true;
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)

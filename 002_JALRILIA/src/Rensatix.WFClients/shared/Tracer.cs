@@ -33,6 +33,10 @@ namespace Rensatix {
             return true;
         }
 
+        public static bool Trace(object sender, string msg) {
+            return Trace(sender, msg, Level.Always);
+        }
+
         public static bool Trace(object sender, string msg, Level level, int depth, params object[] things) {
             try {
                 if (sender == null) {

@@ -140,7 +140,7 @@ namespace Rensatix.WFServer
 		~TasklistFilter()
 		{
 			if(taskFilter!=null)
-				Marshal.ReleaseComObject(taskFilter);
+				if (Marshal.IsComObject(taskFilter)) Marshal.ReleaseComObject(taskFilter);
 		}
 		/// <summary>
 		/// Filters the tasklist to only show tasks or incidents

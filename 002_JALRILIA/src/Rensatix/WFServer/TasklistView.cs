@@ -603,7 +603,7 @@ namespace Rensatix.WFServer
                 fi.Delete();
                 // saved
                 orgChartObj.SetClientViews(0, 0, strUser, 0, objBytes);
-                Marshal.ReleaseComObject(orgChartObj);
+                if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
                 return true;
             }
             catch (System.Exception exc)
@@ -663,7 +663,7 @@ namespace Rensatix.WFServer
                         msReadFrom.Close();
 
                         bWriter.Write(arrBytesReadFrom, 0, arrBytesReadFrom.Length - 1);
-                        Marshal.ReleaseComObject(orgChartObj);		// garbage collect
+                        if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);		// garbage collect
                         return true;
                     }
                     else
@@ -679,7 +679,7 @@ namespace Rensatix.WFServer
                         msReadFrom.Close();
 
                         bWriter.Write(arrBytesReadFrom, 0, arrBytesReadFrom.Length - 1);
-                        Marshal.ReleaseComObject(orgChartObj);		// garbage collect
+                        if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);		// garbage collect
                         return false;
                     }
                 }
@@ -691,7 +691,7 @@ namespace Rensatix.WFServer
                     bWriter.Write(sVersionNo);
                     uint nCountIndex = 1;
                     bWriter.Write(nCountIndex);
-                    Marshal.ReleaseComObject(orgChartObj);		// garbage collect
+                    if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);		// garbage collect
                     return true;
                 }
             }

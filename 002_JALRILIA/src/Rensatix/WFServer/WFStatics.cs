@@ -38,6 +38,26 @@ namespace Rensatix.WFServer
 	/// 2 - 7.
 	/// </summary>
     [System.Runtime.InteropServices.ComVisible(false)]
+	public class TaskStatus
+	{
+		public const int Init = 1;
+		public const int Current = 2;
+		public const int Overdue = 3;
+		public const int Urgent = 4;
+		public const int Complete = 5;
+		public const int Archive = 6;
+	}
+
+    [System.Runtime.InteropServices.ComVisible(false)]
+	public class DateType
+	{
+		public const int None = 1;		// today
+		public const int From = 2;		// specific day
+		public const int Range = 3;		// date range
+		public const int Relative = 4;	// relative to today
+	}
+
+    [System.Runtime.InteropServices.ComVisible(false)]
 	public class StepTypes
 	{
 		/// <summary>

@@ -128,7 +128,7 @@ namespace Rensatix.OC
 						UserList[i] = (User) UserListArr[i];
 					}
 
-					Marshal.ReleaseComObject(OrgChartObj);
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 
 
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
@@ -228,7 +228,7 @@ namespace Rensatix.OC
 					UserList[i] = UserObj;
 				}
 
-				Marshal.ReleaseComObject(OrgChartObj);
+				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 				return true;
@@ -271,7 +271,7 @@ namespace Rensatix.OC
 				ULTSECLib.SecurityClass SecurityClassObj;
 				SecurityClassObj = new ULTSECLib.SecurityClass();
 				SecurityClassObj.ValidateUser((byte)(ULTSECLib.eSorts.SortbyNone),0,strUser,strPassword);								
-				Marshal.ReleaseComObject(SecurityClassObj);
+				if (Marshal.IsComObject(SecurityClassObj)) Marshal.ReleaseComObject(SecurityClassObj);
 
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 				return true;
@@ -339,7 +339,7 @@ namespace Rensatix.OC
 					strGroupArr[i] = GroupObj.strGroupName;
 				}
 
-				Marshal.ReleaseComObject(OrgChartObj);
+				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 				return true;
@@ -409,13 +409,13 @@ namespace Rensatix.OC
 				if(GroupObj.strGroupName==strGroupName)
 				{
 					group = GroupObj;
-					Marshal.ReleaseComObject(OrgChartObj);
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 					Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 					return true;
 				}				
 
 				group = null;
-				Marshal.ReleaseComObject(OrgChartObj);
+				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 				Tracer.Trace(this,"Return... False",Tracer.Level.Always);
 				return false;
 			}
@@ -576,7 +576,7 @@ namespace Rensatix.OC
 
 				}
 
-				Marshal.ReleaseComObject(OrgChartObj);
+				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 				return true;
@@ -657,7 +657,7 @@ namespace Rensatix.OC
 
 				}
 
-				Marshal.ReleaseComObject(OrgChartObj);
+				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 				return true;
 			}
@@ -786,7 +786,7 @@ namespace Rensatix.OC
 				short nIsDefault = 0;
 				strUserName = strUserName.Trim();
 				orgChartObj.GetClientViews((byte)(ULTOCLib.eSorts.SortbyNone), 0, 
-											strUserName, out nIsDefault, out obj);
+											strUserName, ref nIsDefault, ref obj);
 
 				if(GetView5(obj, out listOfViews)== true)
 				{
@@ -808,20 +808,20 @@ namespace Rensatix.OC
 							}
 						}
 					}
-					Marshal.ReleaseComObject(orgChartObj);
+					if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
 					return true;
 				}
 				else  
 				{
 					if(CreatDefaultView(strUserName, out listOfViews) == true)
 					{
-						Marshal.ReleaseComObject(orgChartObj);
+						if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
 						return true;
 					}
 					else
 					{
 						listOfViews = null;
-						Marshal.ReleaseComObject(orgChartObj);
+						if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
 						return false;
 					}							
 				}
@@ -2247,7 +2247,7 @@ namespace Rensatix.OC
 
 			orgChartObj.SetClientViews((byte)ULTOCLib.eSorts.SortbyNone,0, strUserName, 0, wrObj);		
 
-			Marshal.ReleaseComObject(orgChartObj);
+			if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
 
 			return true;
 				
@@ -2264,7 +2264,7 @@ namespace Rensatix.OC
 				OrgChartObj = new ULTOCLib.OrgChartClass();
 				OrgChartObj.ShortNameToFullName((byte)(ULTOCLib.eSorts.SortbyNone),0,
 												  strShortName, out strFullName);	
-				Marshal.ReleaseComObject(OrgChartObj);
+				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 				return true;
 			}
 			catch(COMException exp)
@@ -2289,7 +2289,7 @@ namespace Rensatix.OC
 				OrgChartObj = new ULTOCLib.OrgChartClass();
 				OrgChartObj.GetPersonID((byte)(ULTOCLib.eSorts.SortbyNone),0,
 												  strShortName, out iUserID);	
-				Marshal.ReleaseComObject(OrgChartObj);
+				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 				return true;
 			}
 			catch(COMException exp)

@@ -15,7 +15,7 @@ namespace Rensatix.WFServer
 	public class Task : MarshalByRefObject, ITask
 	{
 		public DataboundInfo[]			m_listDataboundColumns;
-		internal ITaskInfo				m_objWfInc; 
+		internal UServLib.ITaskInfo				m_objWfInc; 
 		internal MUTaskClass			m_objTask;
 		internal bool					m_bInitFromServer;
 		public void SetEvalInfo(string strStepId, int nEvent, DateTime dtEventTime, object objEvalInfo)
@@ -202,9 +202,9 @@ namespace Rensatix.WFServer
 		~Task()
 		{
 			if(m_objWfInc != null)
-				Marshal.ReleaseComObject(m_objWfInc);
+				if (Marshal.IsComObject(m_objWfInc)) Marshal.ReleaseComObject(m_objWfInc);
 			if(m_objTask != null)
-				Marshal.ReleaseComObject(m_objTask);
+				if (Marshal.IsComObject(m_objTask)) Marshal.ReleaseComObject(m_objTask);
 		}
 		internal Task(MUTaskClass objTask)
 		{
@@ -234,7 +234,7 @@ namespace Rensatix.WFServer
 					if(objDataboundInfo.strColumnName == null);
 					if(objDataboundInfo.objColumnValue == null);
 					if(objDBColumn != null)
-						Marshal.ReleaseComObject(objDBColumn);
+						if (Marshal.IsComObject(objDBColumn)) Marshal.ReleaseComObject(objDBColumn);
 					m_listDataboundColumns.SetValue(objDataboundInfo, index);
 				}				
 				return true;
@@ -253,7 +253,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objDBColumn != null)
-					Marshal.ReleaseComObject(objDBColumn);
+					if (Marshal.IsComObject(objDBColumn)) Marshal.ReleaseComObject(objDBColumn);
 			}
 		}
 		public bool InitFromUserv_Internal(object objITaskInfo)
@@ -263,7 +263,7 @@ namespace Rensatix.WFServer
 				return false;
 			try
 			{
-				m_objWfInc = (ITaskInfo)objITaskInfo;
+				m_objWfInc = (UServLib.ITaskInfo)objITaskInfo;
 
 				object objTaskData = null;
 				m_objWfInc.InternalGetTaskProperties(ref objTaskData);
@@ -399,7 +399,7 @@ namespace Rensatix.WFServer
 			if(m_objWfInc != null)
 			{
 				Tracer.Trace(this, "m_objWfInc isn't null, going to release", Tracer.Level.Info);
-				return Marshal.ReleaseComObject(m_objWfInc);
+				return Marshal.IsComObject(m_objWfInc) ? Marshal.ReleaseComObject(m_objWfInc) : 0;
 			}
 			return 0;
 		}
@@ -489,13 +489,13 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTLogServ != null)
-					Marshal.ReleaseComObject(objTLogServ);
+					if (Marshal.IsComObject(objTLogServ)) Marshal.ReleaseComObject(objTLogServ);
 				if(objTaskQry != null)
-					Marshal.ReleaseComObject(objTaskQry);
+					if (Marshal.IsComObject(objTaskQry)) Marshal.ReleaseComObject(objTaskQry);
 				if(objTaskFilterExp != null)
-					Marshal.ReleaseComObject(objTaskFilterExp);
+					if (Marshal.IsComObject(objTaskFilterExp)) Marshal.ReleaseComObject(objTaskFilterExp);
 				if(objTaskRes != null)
-					Marshal.ReleaseComObject(objTaskRes);
+					if (Marshal.IsComObject(objTaskRes)) Marshal.ReleaseComObject(objTaskRes);
 			}
 		}
 		public bool Send(Variable[] listVars, string strMemo, string strSummary, 
@@ -517,7 +517,7 @@ namespace Rensatix.WFServer
 				}
 				if(listVars != null)
 				{
-					if(!HelperFuncs.SetVars2Task(listVars, (ITaskInfo)m_objWfInc))
+					if(!HelperFuncs.SetVars2Task(listVars, (UServLib.ITaskInfo)m_objWfInc))
 					{
 						strError = "!SetVars2SS";
 						Tracer.Trace(this, strError, Tracer.Level.Error);
@@ -540,7 +540,7 @@ namespace Rensatix.WFServer
 					{
 						Tracer.Trace(this, dwIncident.ToString(), Tracer.Level.Info);
 						nParamIncidentNo = (int)dwIncident;
-						Marshal.ReleaseComObject(m_objWfInc);
+						if (Marshal.IsComObject(m_objWfInc)) Marshal.ReleaseComObject(m_objWfInc);
 						m_objWfInc = null;
 					}
 					else
@@ -565,7 +565,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 		public bool SendFrom(string strUserName, Variable[] listVars, string strMemo, string strSummary, ref int nParamIncidentNo, out string strError)
@@ -598,7 +598,7 @@ namespace Rensatix.WFServer
 				}
 				if(listVars != null)
 				{
-					if(!HelperFuncs.SetVars2Task(listVars, (ITaskInfo)m_objWfInc))
+					if(!HelperFuncs.SetVars2Task(listVars, (UServLib.ITaskInfo)m_objWfInc))
 					{
 						strError = "!SetVars2SS";
 						Tracer.Trace(this, strError, Tracer.Level.Error);
@@ -623,7 +623,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 		public bool DeleteTask()
@@ -657,7 +657,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 		public bool Save(Variable[] listVars, out string strError)
@@ -678,7 +678,7 @@ namespace Rensatix.WFServer
 				}
 				if(listVars != null)
 				{
-					if(!HelperFuncs.SetVars2Task(listVars, (ITaskInfo)m_objWfInc))
+					if(!HelperFuncs.SetVars2Task(listVars, (UServLib.ITaskInfo)m_objWfInc))
 					{
 						strError = "!SetVars2SS";
 						Tracer.Trace(this, strError, Tracer.Level.Error);
@@ -703,7 +703,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 
@@ -725,7 +725,7 @@ namespace Rensatix.WFServer
 				}
 				if(listVars != null)
 				{
-					if(!HelperFuncs.SetVars2Task(listVars, (ITaskInfo)m_objWfInc))
+					if(!HelperFuncs.SetVars2Task(listVars, (UServLib.ITaskInfo)m_objWfInc))
 					{
 						strError = "!SetVars2SS";
 						Tracer.Trace(this, strError, Tracer.Level.Error);
@@ -749,7 +749,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 
@@ -817,7 +817,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 
@@ -859,7 +859,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}		
 		public bool GetVariableValues(string strVariableName, out object[] objArrRetValues, out string strError)
@@ -904,7 +904,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 
@@ -945,7 +945,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}		
 
@@ -1007,7 +1007,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 		public bool Abort(out string strError)
@@ -1043,7 +1043,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 			return true;
 		}
@@ -1081,7 +1081,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 		public bool SetVariableValues(string strVariableName, object[] objArrVariableValue, out string strError)
@@ -1117,7 +1117,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 			return true;
 		}
@@ -1155,7 +1155,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 		public bool GetLocalSS(out object pObjSpreadSheet)
@@ -1181,7 +1181,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objWFSIncInfo != null)
-					Marshal.ReleaseComObject(objWFSIncInfo);
+					if (Marshal.IsComObject(objWFSIncInfo)) Marshal.ReleaseComObject(objWFSIncInfo);
 			}
 		}
 		public bool SetLocalSS(Object ObjSpreadSheet)
@@ -1213,9 +1213,9 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 				if(objWFSIncInfo != null)
-					Marshal.ReleaseComObject(objWFSIncInfo);
+					if (Marshal.IsComObject(objWFSIncInfo)) Marshal.ReleaseComObject(objWFSIncInfo);
 			}
 		}
 		public bool GetStepHelpURL(out string strHelpURL)
@@ -1299,7 +1299,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 		public bool GetTrainingStorage(string strFormType, out object stgTraining)
@@ -1333,7 +1333,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objIncinfo != null)
-					Marshal.ReleaseComObject(objIncinfo);
+					if (Marshal.IsComObject(objIncinfo)) Marshal.ReleaseComObject(objIncinfo);
 			}
 		}
 		public bool GetTemplateStorage(string strFormType, out object stgTemplate)
@@ -1371,7 +1371,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 		public bool InitializeFromNextQueueTask(string strUserName, out string strError)
@@ -1420,7 +1420,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTLogServ != null)
-					Marshal.ReleaseComObject(objTLogServ);
+					if (Marshal.IsComObject(objTLogServ)) Marshal.ReleaseComObject(objTLogServ);
 			}
 		}
 		public bool PutTaskInQueue(out string strError)
@@ -1457,7 +1457,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 		public bool AssignQueueTask(string strAssignToUser, out string strAssignedUser, out string strError)
@@ -1504,7 +1504,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 
@@ -1547,7 +1547,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 
@@ -1581,7 +1581,7 @@ namespace Rensatix.WFServer
 			finally
 			{
 				if(objTServ != null)
-					Marshal.ReleaseComObject(objTServ);
+					if (Marshal.IsComObject(objTServ)) Marshal.ReleaseComObject(objTServ);
 			}
 		}
 		internal void SetSummaryAndMemo(object objSummary, object objMemo)

@@ -23,7 +23,7 @@ namespace Rensatix.WFServer {
 		//Destructor
 		~Tasklist() {
 			if (m_taskRes != null)
-				Marshal.ReleaseComObject(m_taskRes);
+				if (Marshal.IsComObject(m_taskRes)) Marshal.ReleaseComObject(m_taskRes);
 		}
 
 		public bool LoadViewTasks(string strUser, string strViewName) {
@@ -66,7 +66,7 @@ namespace Rensatix.WFServer {
 				return false;
 			} finally {
 				if (objEngine != null)
-					Marshal.ReleaseComObject(objEngine);
+					if (Marshal.IsComObject(objEngine)) Marshal.ReleaseComObject(objEngine);
 			}
 
 		}
@@ -94,7 +94,7 @@ namespace Rensatix.WFServer {
 				return false;
 			} finally {
 				if (objEngine != null)
-					Marshal.ReleaseComObject(objEngine);
+					if (Marshal.IsComObject(objEngine)) Marshal.ReleaseComObject(objEngine);
 			}
 		}
 
@@ -156,13 +156,13 @@ namespace Rensatix.WFServer {
 				return false;
 			} finally {
 				if (objEngine != null)
-					Marshal.ReleaseComObject(objEngine);
+					if (Marshal.IsComObject(objEngine)) Marshal.ReleaseComObject(objEngine);
 				if (objQuery != null)
-					Marshal.ReleaseComObject(objQuery);
+					if (Marshal.IsComObject(objQuery)) Marshal.ReleaseComObject(objQuery);
 				if (objUserExprA != null)
-					Marshal.ReleaseComObject(objUserExprA);
+					if (Marshal.IsComObject(objUserExprA)) Marshal.ReleaseComObject(objUserExprA);
 				if (objUserExprB != null)
-					Marshal.ReleaseComObject(objUserExprB);
+					if (Marshal.IsComObject(objUserExprB)) Marshal.ReleaseComObject(objUserExprB);
 			}
 		}
 
@@ -182,7 +182,7 @@ namespace Rensatix.WFServer {
 				}
 			} finally {
 				if (objEngine != null)
-					Marshal.ReleaseComObject(objEngine);
+					if (Marshal.IsComObject(objEngine)) Marshal.ReleaseComObject(objEngine);
 			}
 			return nTaskCount;
 		}
@@ -216,7 +216,7 @@ namespace Rensatix.WFServer {
 				return false;
 			} finally {
 				if (objEngine != null)
-					Marshal.ReleaseComObject(objEngine);
+					if (Marshal.IsComObject(objEngine)) Marshal.ReleaseComObject(objEngine);
 			}
 			return true;
 		}
