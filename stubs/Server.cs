@@ -294,6 +294,17 @@ namespace WFServerStub
 			return this;
 		}
 
+		/// <summary>
+		/// A UInt32 count followed by the records.
+		/// </summary>
+		public static byte[] Counted(List<byte[]> records)
+		{
+			List<byte> data = new List<byte>(BitConverter.GetBytes((uint)records.Count));
+			foreach (byte[] record in records)
+				data.AddRange(record);
+			return data.ToArray();
+		}
+
 		public byte[] ToArray()
 		{
 			m_bw.Flush();

@@ -89,34 +89,22 @@ namespace ULTOCLib
 		public void GetDepartmentMembers(byte nSort, uint nFlags, string strDeptID, out object objData)
 		{
 			Dept dept = m_srv.GetDept(strDeptID);
-			BlobWriter bw = new BlobWriter();
-			int nCount = 0;
+			List<byte[]> records = new List<byte[]>();
 			List<string> jfgs = new List<string>();
 			foreach (Person p in m_srv.People)
 				foreach (Job job in p.Jobs)
 					if (job.strDeptID == dept.strID)
 					{
-						Person(bw, p, job.strFunction, Server.TYPE_PERSON);
-						nCount++;
+						records.Add(Person(new BlobWriter(), p, job.strFunction, Server.TYPE_PERSON).ToArray());
 						if (!jfgs.Contains(m_srv.JFGName(job)))
 							jfgs.Add(m_srv.JFGName(job));
 					}
 			foreach (string strJFG in jfgs)
-			{
-				bw.Version().CString(strJFG).CString(strJFG).Int32(0).CString(strJFG).Int32(Server.TYPE_JFG);
-				nCount++;
-			}
+				records.Add(new BlobWriter().Version().CString(strJFG).CString(strJFG).Int32(0).CString(strJFG).Int32(Server.TYPE_JFG).ToArray());
 			foreach (Dept d in m_srv.Depts)
 				if (d.strParentID == dept.strID)
-				{
-					bw.Version().CString(d.strName).CString(d.strName).Int32(0).CString("").Int32(Server.TYPE_DEPARTMENT);
-					nCount++;
-				}
-			byte[] body = bw.ToArray();
-			byte[] data = new byte[body.Length + 4];
-			BitConverter.GetBytes((uint)nCount).CopyTo(data, 0);
-			body.CopyTo(data, 4);
-			objData = data;
+					records.Add(new BlobWriter().Version().CString(d.strName).CString(d.strName).Int32(0).CString("").Int32(Server.TYPE_DEPARTMENT).ToArray());
+			objData = BlobWriter.Counted(records);
 		}
 
 		public void GetJFGMembers(byte nSort, uint nFlags, string strJFG, out object objData)
@@ -295,11 +283,7 @@ namespace ULTOCLib
 						foreach (Dept d in m_srv.Depts)
 							if (d.strParentID == managed.strID)
 								records.Add(new BlobWriter().Version().CString(d.strName).CString(d.strName).Int32(0).CString("").Int32(0).Int32(0).Int32(Server.TYPE_DEPARTMENT).ToArray());
-			BlobWriter all = new BlobWriter().UInt32((uint)records.Count);
-			List<byte> data = new List<byte>(all.ToArray());
-			foreach (byte[] record in records)
-				data.AddRange(record);
-			objData = data.ToArray();
+			objData = BlobWriter.Counted(records);
 		}
 
 		public void GetPrimaryJobFunction(byte nSort, uint nFlags, string strUser, out string strJobFunction)
@@ -372,10 +356,7 @@ namespace ULTOCLib
 					if (job.strDeptID == dept.strID)
 						records.Add(new BlobWriter().Version().CString(dept.strName).CString(p.strName).CString(job.strFunction).CString(p.strFullName)
 							.CString("").Int32(job.nJobID).Int32(p.nID).Int32(Server.TYPE_PERSON).Int32(0).Bool(p.strName == dept.strManager).ToArray());
-			List<byte> data = new List<byte>(BitConverter.GetBytes((uint)records.Count));
-			foreach (byte[] record in records)
-				data.AddRange(record);
-			objData = data.ToArray();
+			objData = BlobWriter.Counted(records);
 		}
 
 		/// <summary>

@@ -6,13 +6,13 @@ using Xunit;
 namespace ObsaLix.Tests
 {
 	/// <summary>
-	/// Each test class starts from a fresh stand-in server seeded with the tests' own seed.xml.
+	/// Each test class starts from a fresh stand-in server seeded with the tests' own TestSeed.xml.
 	/// </summary>
 	public abstract class SeededTest
 	{
 		protected SeededTest()
 		{
-			WFServerStub.Server.Load(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "seed.xml"));
+			WFServerStub.Server.Load(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "TestSeed.xml"));
 		}
 	}
 }
