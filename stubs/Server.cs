@@ -132,6 +132,7 @@ namespace WFServerStub
 				}
 				srv.Groups.Add(g);
 			}
+			srv.LoadProcesses(doc);
 			lock (typeof(Server))
 			{
 				m_objCurrent = srv;

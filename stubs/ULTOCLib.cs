@@ -175,13 +175,14 @@ namespace ULTOCLib
 			strDeptName = m_srv.GetDept(strDeptID).strName;
 		}
 
+		/// <summary>
+		/// The views the SDK stored for the user, as stored; null when there are none.
+		/// </summary>
 		public void GetClientViews(byte nSort, uint nFlags, string strUser, ref short nIsDefault, ref object objData)
 		{
 			Person p = m_srv.GetPerson(strUser);
-			if (p.objViews == null)
-				throw Server.Fail("No views stored for " + strUser);
 			nIsDefault = 0;
-			objData = ((byte[])p.objViews).Clone();
+			objData = p.objViews == null ? null : ((byte[])p.objViews).Clone();
 		}
 
 		public void SetClientViews(byte nSort, uint nFlags, string strUser, int nIsDefault, object objData)

@@ -1,5 +1,11 @@
 // Stand-in for the workflow server's COM library UServLib (task list, task and incident servers).
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using MGlobalStructsLib;
+using WFServerStub;
 
 namespace UServLib
 {
@@ -101,36 +107,363 @@ namespace UServLib
 		void AssignAllFutureTasks(byte nType, ushort nFlags, uint nReserved, string strUser, string strAssignTo, object objUntil);
 	}
 
+	/// <summary>
+	/// The task list server: selects tasks by view, query and filter, and moves them between users and queues.
+	/// </summary>
 	public class UTLServClass : UTLServ
 	{
-		public void GetTasksForView(byte nType, ushort nFlags, uint nReserved, string strUser, string strView, ref object objTasks) { throw new NotImplementedException(); }
-		public void GetQueTasks(byte nType, ushort nFlags, uint nReserved, ref object objUser, ref object objQuery, ref object objTasks) { throw new NotImplementedException(); }
-		public void GetTasks(byte nType, ushort nFlags, uint nReserved, string strUser, ref object objQuery, ref object objTasks) { throw new NotImplementedException(); }
-		public void GetInitiateTasks(byte nType, ushort nFlags, uint nReserved, string strUser, ref object objQuery, ref object objTasks) { throw new NotImplementedException(); }
-		public void GetTaskCountForFilter(byte nType, ushort nFlags, uint nReserved, string strUser, ref object objFilter, ref uint nCount) { throw new NotImplementedException(); }
-		public void GetTasksForFilter(byte nType, ushort nFlags, uint nReserved, string strUser, ref object objFilter, ref object objTasks) { throw new NotImplementedException(); }
-		public void GetPublicTasks(byte nType, ushort nFlags, uint nReserved, ref object objFilter, ref object objTasks) { throw new NotImplementedException(); }
-		public void GetNextQueTask(byte nType, ushort nFlags, uint nReserved, string strUser, ref object objTask) { throw new NotImplementedException(); }
-		public void AssignTasks(byte nType, ushort nFlags, uint nReserved, string strUser, object objTaskIDs, object objUsers) { throw new NotImplementedException(); }
-		public void AssignAllCurrentTasks(byte nType, ushort nFlags, uint nReserved, string strUser, string strAssignTo, string strProcess, object objReserved) { throw new NotImplementedException(); }
-		public void AssignAllFutureTasks(byte nType, ushort nFlags, uint nReserved, string strUser, string strAssignTo, object objUntil) { throw new NotImplementedException(); }
+		private Server m_srv = Server.Current;
+
+		private static string ReadCString(BinaryReader br)
+		{
+			return Encoding.UTF8.GetString(br.ReadBytes((int)br.ReadUInt32()));
+		}
+
+		/// <summary>
+		/// The filter of a view as the SDK stores the user's views (header 5, 3 and the views' records).
+		/// </summary>
+		private static MUTaskFilterClass ReadViewFilter(byte[] views, string strView)
+		{
+			BinaryReader br = new BinaryReader(new MemoryStream(views));
+			br.ReadInt32();
+			uint nCount = br.ReadUInt32();
+			for (uint i = 0; i < nCount; i++)
+			{
+				MUTaskFilterClass filter = new MUTaskFilterClass();
+				br.ReadInt32();
+				br.ReadInt32();
+				string strName = ReadCString(br);
+				ReadCString(br);
+				for (int nBit = 1; nBit <= 32; nBit *= 2)
+					if (br.ReadInt32() != 0)
+						filter.AddSimpleStatusFilter((uint)(nBit == 1 ? SimpleStatus.SS_INIT : nBit == 2 ? SimpleStatus.SS_URGENT : nBit == 4 ? SimpleStatus.SS_OVERDUE
+							: nBit == 8 ? SimpleStatus.SS_CURRENT : nBit == 16 ? SimpleStatus.SS_COMPLETE : SimpleStatus.SS_ARCHIVE));
+				filter.AddProcessFilter(ReadCString(br));
+				filter.AddIncidentSummaryFilter(ReadCString(br));
+				filter.AddStepLabelFilter(ReadCString(br));
+				string strStart = ReadCString(br), strEnd = ReadCString(br);
+				if (strStart != "" && strEnd != "")
+					filter.AddPriorityFilter(Convert.ToUInt16(strStart), Convert.ToUInt16(strEnd));
+				int nButtons = br.ReadInt32(), nColumns = br.ReadInt32(), nAssociates = br.ReadInt32();
+				int nDateType = br.ReadInt32();
+				double dStart = br.ReadDouble(), dEnd = br.ReadDouble();
+				int nDaysAgo = br.ReadInt32(), nDaysAfter = br.ReadInt32();
+				if (nDateType == 4)
+					filter.AddDueDateFilter(4, nDaysAgo, nDaysAfter);
+				else
+					filter.AddDueDateFilter((ushort)nDateType, dStart, nDateType == 2 ? 0 : dEnd);
+				int nSortDirection = br.ReadInt32();
+				br.ReadInt32();
+				int nSortColumn = br.ReadInt32();
+				if (nSortColumn != 0)
+					filter.AddSortOrder((uint)nSortColumn, (short)(nSortDirection == 0 ? 1 : 0));
+				for (int j = 0; j < nAssociates; j++)
+				{
+					br.ReadInt32();
+					ReadCString(br);
+					filter.AddUserFilter(ReadCString(br));
+					br.ReadInt32();
+				}
+				for (int j = 0; j < nColumns; j++)
+				{
+					br.ReadInt32();
+					ReadCString(br);
+					br.ReadBytes(13);
+				}
+				for (int j = 0; j < nButtons; j++)
+				{
+					br.ReadInt32();
+					ReadCString(br);
+					br.ReadBytes(8);
+				}
+				if (strName == strView)
+					return filter;
+			}
+			return null;
+		}
+
+		public void GetTasksForView(byte nType, ushort nFlags, uint nReserved, string strUser, string strView, ref object objTasks)
+		{
+			object objViews = m_srv.GetPerson(strUser).objViews;
+			MUTaskFilterClass filter = objViews == null ? null : ReadViewFilter((byte[])objViews, strView);
+			objTasks = filter == null ? null : MUTasksResClass.Serialize(filter.Select(m_srv));
+		}
+
+		/// <summary>
+		/// The tasks waiting in the queues of the user's groups.
+		/// </summary>
+		public void GetQueTasks(byte nType, ushort nFlags, uint nReserved, ref object objUser, ref object objQuery, ref object objTasks)
+		{
+			string strUser = (string)objUser;
+			List<TaskRec> tasks = m_srv.Tasks.FindAll(t => m_srv.InQueueOf(t, strUser));
+			objTasks = MUTasksResClass.Serialize(objQuery == null ? tasks : ((MUTaskQueryClass)objQuery).Select(tasks));
+		}
+
+		public void GetTasks(byte nType, ushort nFlags, uint nReserved, string strUser, ref object objQuery, ref object objTasks)
+		{
+			objTasks = MUTasksResClass.Serialize(((MUTaskQueryClass)objQuery).Select(m_srv.Tasks));
+		}
+
+		public void GetInitiateTasks(byte nType, ushort nFlags, uint nReserved, string strUser, ref object objQuery, ref object objTasks)
+		{
+			objTasks = MUTasksResClass.Serialize(((MUTaskQueryClass)objQuery).Select(m_srv.InitiateTasks(strUser)));
+		}
+
+		public void GetTaskCountForFilter(byte nType, ushort nFlags, uint nReserved, string strUser, ref object objFilter, ref uint nCount)
+		{
+			nCount = (uint)((MUTaskFilterClass)objFilter).Select(m_srv).Count;
+		}
+
+		public void GetTasksForFilter(byte nType, ushort nFlags, uint nReserved, string strUser, ref object objFilter, ref object objTasks)
+		{
+			objTasks = MUTasksResClass.Serialize(((MUTaskFilterClass)objFilter).Select(m_srv));
+		}
+
+		/// <summary>
+		/// The tasks that the filter selects for anyone (its user is Anonymous).
+		/// </summary>
+		public void GetPublicTasks(byte nType, ushort nFlags, uint nReserved, ref object objFilter, ref object objTasks)
+		{
+			GetTasksForFilter(nType, nFlags, nReserved, "", ref objFilter, ref objTasks);
+		}
+
+		/// <summary>
+		/// Takes the first task from the queues of the user's groups and gives it to the user; null when none waits.
+		/// </summary>
+		public void GetNextQueTask(byte nType, ushort nFlags, uint nReserved, string strUser, ref object objTask)
+		{
+			TaskRec t = m_srv.Tasks.Find(q => m_srv.InQueueOf(q, strUser));
+			objTask = null;
+			if (t == null)
+				return;
+			t.Props.tdwStatus = (uint)TaskStatus.TASK_STATUS_ACTIVE;
+			m_srv.AssignTo(t, m_srv.GetPerson(strUser).strName);
+			objTask = t.Props.Clone();
+		}
+
+		public void AssignTasks(byte nType, ushort nFlags, uint nReserved, string strUser, object objTaskIDs, object objUsers)
+		{
+			string[] ids = (string[])objTaskIDs, users = (string[])objUsers;
+			for (int i = 0; i < ids.Length; i++)
+			{
+				TaskRec t = m_srv.GetTask(ids[i], strUser);
+				t.Props.tdwStatus = (uint)TaskStatus.TASK_STATUS_ACTIVE;
+				m_srv.AssignTo(t, m_srv.GetPerson(users[i]).strName);
+			}
+		}
+
+		public void AssignAllCurrentTasks(byte nType, ushort nFlags, uint nReserved, string strUser, string strAssignTo, string strProcess, object objReserved)
+		{
+			string strTo = m_srv.GetPerson(strAssignTo).strName;
+			foreach (TaskRec t in m_srv.Tasks)
+				if (t.Props.tdwStatus == (uint)TaskStatus.TASK_STATUS_ACTIVE && string.Equals(t.Props.tbstrAssignedToUser, strUser, StringComparison.OrdinalIgnoreCase))
+					m_srv.AssignTo(t, strTo);
+		}
+
+		/// <summary>
+		/// From now on the user's new tasks go to another user, until the date given (0: for good).
+		/// </summary>
+		public void AssignAllFutureTasks(byte nType, ushort nFlags, uint nReserved, string strUser, string strAssignTo, object objUntil)
+		{
+			double dUntil = objUntil is DateTime ? ((DateTime)objUntil).ToOADate() : Convert.ToDouble(objUntil);
+			m_srv.Forwards[m_srv.GetPerson(strUser).strName] = new KeyValuePair<string, double>(m_srv.GetPerson(strAssignTo).strName, dUntil);
+		}
 	}
 
+	/// <summary>
+	/// The task server: a task's interface, its deletion and its assignment.
+	/// </summary>
 	public class UTServClass
 	{
-		public void GetTaskInterface(byte nType, ushort nFlags, string strUser, string strTaskId, ref ITaskInfo objTaskInfo) { throw new NotImplementedException(); }
-		public void DeleteTask(byte nType, ushort nFlags, uint nReserved, string strUser, string strTaskId) { throw new NotImplementedException(); }
-		public void AssignTask(byte nType, ushort nFlags, uint nReserved, string strUser, string strTaskId, string strAssignTo, bool bNotify) { throw new NotImplementedException(); }
-		public void PutTaskInQue(byte nType, ushort nFlags, uint nReserved, string strUser, string strTaskId) { throw new NotImplementedException(); }
-		public void TakebackTask(byte nType, ushort nFlags, uint nReserved, string strAssignedTo, string strTaskId, string strUser) { throw new NotImplementedException(); }
+		private Server m_srv = Server.Current;
+
+		public void GetTaskInterface(byte nType, ushort nFlags, string strUser, string strTaskId, ref ITaskInfo objTaskInfo)
+		{
+			WFSIncInfoClass info = new WFSIncInfoClass();
+			info.FindTaskAndInit(strUser, strTaskId, "");
+			objTaskInfo = info;
+		}
+
+		public void DeleteTask(byte nType, ushort nFlags, uint nReserved, string strUser, string strTaskId)
+		{
+			m_srv.Tasks.Remove(m_srv.GetTask(strTaskId, strUser));
+		}
+
+		public void AssignTask(byte nType, ushort nFlags, uint nReserved, string strUser, string strTaskId, string strAssignTo, bool bNotify)
+		{
+			TaskRec t = m_srv.GetTask(strTaskId, strUser);
+			t.Props.tdwStatus = (uint)TaskStatus.TASK_STATUS_ACTIVE;
+			m_srv.AssignTo(t, m_srv.GetPerson(strAssignTo).strName);
+		}
+
+		/// <summary>
+		/// Puts a group's task back in the group's queue.
+		/// </summary>
+		public void PutTaskInQue(byte nType, ushort nFlags, uint nReserved, string strUser, string strTaskId)
+		{
+			TaskRec t = m_srv.GetTask(strTaskId, strUser);
+			if (t.Props.tdwRecipientType != Server.RECIPIENT_GROUP)
+				throw Server.Fail("The task was not sent to a group");
+			t.Props.tdwStatus = (uint)TaskStatus.TASK_STATUS_INQUEUE;
+			m_srv.AssignTo(t, t.Props.tbstrRecipient);
+		}
+
+		public void TakebackTask(byte nType, ushort nFlags, uint nReserved, string strAssignedTo, string strTaskId, string strUser)
+		{
+			TaskRec t = m_srv.GetTask(strTaskId, strUser);
+			if (!string.Equals(t.Props.tbstrUser, strUser, StringComparison.OrdinalIgnoreCase))
+				throw Server.Fail("Only the original recipient can take back the task");
+			m_srv.AssignTo(t, t.Props.tbstrUser);
+		}
 	}
 
-	public class WFSIncInfoClass
+	public class StorageClass : IStorage
 	{
-		public void FindTaskAndInit(string strUser, string strTaskId, string strReserved) { throw new NotImplementedException(); }
-		public void GetSS(ref object objSpreadSheet) { throw new NotImplementedException(); }
-		public void SetSS(object objSpreadSheet) { throw new NotImplementedException(); }
-		public void GetTrainingInfo(string strFormType, ref IStorage objStorage) { throw new NotImplementedException(); }
+		public string strName;
+	}
+
+	/// <summary>
+	/// A task's interface: its properties, its variables (kept until sent or saved) and its actions.
+	/// </summary>
+	public class WFSIncInfoClass : ITaskInfo, UMSERVLib.ITaskInfo
+	{
+		private static readonly string[] m_PropertyFields = {
+			"tbstrAssignedToUser", "tbstrDescription", "tbstrHelpURL", "tbstrProcessName", "tbstrRecipient", "tbstrStepID",
+			"tbstrStepLabel", "tbstrTaskID", "tbstrTaskNotes", "tbstrUser", "tdCompleteTime", "tdCost", "tdDelayTime",
+			"tdOverdueTime", "tdQEndTime", "tdQStartTime", "tdStartTime", "tdTaskRate", "tdTaskTime",
+			"tdUrgentTime", "tdwIncidentNo", "tdwPriority", "tdwProcessVersion", "tdwRecipientType", "tdwStatus",
+			"tdwStepProps", "tdwStepType", "tdwSubStatus" };
+
+		private Server m_srv = Server.Current;
+		internal TaskRec m_task;
+		internal Dictionary<string, object[]> m_vars;
+		private int m_nEvent = (int)RensatixEvent.UEVENT_APP_OTHER;
+		public object[] EvalInfo;
+
+		public int EventForContext { get { return m_nEvent; } }
+
+		public void FindTaskAndInit(string strUser, string strTaskId, string strReserved)
+		{
+			m_task = m_srv.GetTask(strTaskId, strUser);
+			Refresh();
+		}
+
+		public void GetSS(ref object objSpreadSheet) { objSpreadSheet = m_task.objSS; }
+		public void SetSS(object objSpreadSheet) { m_task.objSS = objSpreadSheet; }
+
+		/// <summary>
+		/// The training storage of a form type, the same one each time it is asked for.
+		/// </summary>
+		public void GetTrainingInfo(string strFormType, ref IStorage objStorage)
+		{
+			if (!m_srv.TrainingStorages.ContainsKey(strFormType))
+				m_srv.TrainingStorages[strFormType] = new StorageClass { strName = strFormType };
+			objStorage = (IStorage)m_srv.TrainingStorages[strFormType];
+		}
+
+		public void SetEValInfo(string strStepId, int nEvent, DateTime dtEventTime, object objEvalInfo)
+		{
+			EvalInfo = new object[] { strStepId, nEvent, dtEventTime, objEvalInfo };
+		}
+
+		public void InternalGetTaskProperties(ref object objTaskData)
+		{
+			objTaskData = m_task.Props.Clone();
+		}
+
+		public void GetTaskProperty(TaskProperties nProperty, ref object objValue)
+		{
+			string strField = m_PropertyFields[(int)nProperty];
+			objValue = typeof(MUTaskClass).GetField(strField).GetValue(m_task.Props);
+			if (strField.EndsWith("Time"))
+				objValue = DateTime.FromOADate((double)objValue);
+		}
+
+		public void GetTaskVariablesNames(ref object objNames)
+		{
+			List<string> names = new List<string>(m_task.Process.Variables);
+			foreach (string strName in m_vars.Keys)
+				if (!names.Contains(strName))
+					names.Add(strName);
+			objNames = names.ToArray();
+		}
+
+		private object[] Values(string strName)
+		{
+			object[] values;
+			if (m_vars.TryGetValue(strName, out values))
+				return values;
+			if (m_task.Process.Variables.Contains(strName))
+				return new object[] { null };
+			throw Server.Fail("Unknown variable: " + strName);
+		}
+
+		public void GetVarValue(string strName, int nTable, ref object objValue)
+		{
+			object[] values = Values(strName);
+			objValue = values.Length == 1 ? values[0] : values.Clone();
+		}
+
+		public void GetVarValues(string strName, int nTable, ref object objValues) { objValues = Values(strName).Clone(); }
+		public void GetVarValueAtIdx(string strName, int nTable, int nIndex, ref object objValue) { objValue = Values(strName)[nIndex]; }
+
+		public void SetVarValue(string strName, object objValue)
+		{
+			m_vars[strName] = objValue is Array ? ((Array)objValue).Cast<object>().ToArray() : new object[] { objValue };
+		}
+
+		public void SetVarValues(string strName, object objValues) { SetVarValue(strName, (Array)objValues); }
+
+		public void SetVarValueAtIdx(string strName, int nIndex, object objValue)
+		{
+			object[] values = m_vars.ContainsKey(strName) ? m_vars[strName] : new object[0];
+			if (values.Length <= nIndex)
+				Array.Resize(ref values, nIndex + 1);
+			values[nIndex] = objValue;
+			m_vars[strName] = values;
+		}
+
+		private void KeepPriority()
+		{
+			object[] priority;
+			if (m_vars.TryGetValue("SYS_PRIORITY", out priority))
+				m_task.Props.tdwPriority = Convert.ToUInt32(priority[0]);
+		}
+
+		public void Send(int nFlags)
+		{
+			uint dwIncident = 0;
+			TransactSend(nFlags, ref dwIncident);
+		}
+
+		public void TransactSend(int nFlags, ref uint dwIncident)
+		{
+			KeepPriority();
+			dwIncident = m_srv.Send(m_task, m_vars);
+		}
+
+		public void Return()
+		{
+			KeepPriority();
+			m_srv.Return(m_task, m_vars);
+		}
+
+		public void Save()
+		{
+			KeepPriority();
+			m_srv.Commit(m_task.Incident, m_vars);
+		}
+
+		public void Refresh()
+		{
+			m_vars = new Dictionary<string, object[]>();
+			if (m_task.Incident != null)
+				foreach (KeyValuePair<string, object[]> v in m_task.Incident.Vars)
+					m_vars[v.Key] = (object[])v.Value.Clone();
+		}
+
+		public void Abort() { m_srv.Complete(m_task, TaskStatus.TASK_STATUS_ABORTED); }
+
 		public void InitFromEngineTask(ITask objTask, IIncident objIncident) { throw new NotImplementedException(); }
 	}
 

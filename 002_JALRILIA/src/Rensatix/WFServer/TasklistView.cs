@@ -662,7 +662,7 @@ namespace Rensatix.WFServer
                         binReadFrom.Close();
                         msReadFrom.Close();
 
-                        bWriter.Write(arrBytesReadFrom, 0, arrBytesReadFrom.Length - 1);
+                        bWriter.Write(arrBytesReadFrom, 0, arrBytesReadFrom.Length);
                         if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);		// garbage collect
                         return true;
                     }
@@ -678,7 +678,7 @@ namespace Rensatix.WFServer
                         binReadFrom.Close();
                         msReadFrom.Close();
 
-                        bWriter.Write(arrBytesReadFrom, 0, arrBytesReadFrom.Length - 1);
+                        bWriter.Write(arrBytesReadFrom, 0, arrBytesReadFrom.Length);
                         if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);		// garbage collect
                         return false;
                     }
