@@ -134,7 +134,7 @@ namespace WFServerStub
 				p.tdwIncidentNo = inc.nNo;
 				p.tbstrDescription = inc.strSummary;
 			}
-			if (step.dDueDays > 0)
+			if (step.dDueDays != 0)
 			{
 				p.tdOverdueTime = p.tdStartTime + step.dDueDays;
 				p.tdUrgentTime = p.tdOverdueTime - 1;

@@ -98,5 +98,112 @@ namespace ObsaLix.Tests
 			Assert.False(new Task().InitializeFromNextQueueTask("acc", out strError));
 			Assert.Equal("The server returned no task.", strError);
 		}
+	
+		[Fact]
+		public void AssignmentMovesTasksBetweenQueueAndUsers()
+		{
+			Start("Taxi", 1);
+			Start("Hotel", 2);
+			Tasklist queue = new Tasklist();
+			Assert.True(queue.LoadQueueTasks("cash"));
+			Task check = queue.GetFirstTask();
+			Assert.Equal("Approvers", check.strGroupName);
+			string strAssigned, strError;
+			Assert.True(check.AssignQueueTask("cash", out strAssigned, out strError));
+			Assert.Equal("cash", Open(check.strTaskId).strAssignedToUser);
+			Assert.True(Open(check.strTaskId).PutTaskInQueue(out strError));
+			Assert.Equal("Approvers", Open(check.strTaskId).strAssignedToUser);
+
+			Task taken = new Task();
+			Assert.True(taken.InitializeFromNextQueueTask("fin", out strError));
+			Assert.True(taken.AssignTask("acc"));
+			Task assigned = Open(taken.strTaskId);
+			Assert.Equal("acc", assigned.strAssignedToUser);
+			Assert.Equal("Approvers", assigned.strRecipient);
+			Assert.Equal("Only the original recipient can take back the task.", Assert.Throws<Exception>(() => assigned.TakeBack("acc")).Message);
+			Assert.True(assigned.TakeBack("Approvers"));
+			Assert.Equal("Approvers", Open(taken.strTaskId).strAssignedToUser);
+			Assert.True(Open(taken.strTaskId).DeleteTask());
+			Assert.False(new Task().InitializeFromTaskId(taken.strTaskId));
+
+			User fin, acc;
+			new OrgChart().FindUser("fin", null, 0, out fin);
+			new OrgChart().FindUser("acc", null, 0, out acc);
+			Assert.True(new Task().InitializeFromNextQueueTask("fin", out strError));
+			Assert.True(fin.AssignAllCurrentTasks("cash"));
+			TasklistFilter filter = new TasklistFilter();
+			filter.strArrUserName = new[] { "cash" };
+			filter.nFiltersMask = Filters.nFilter_Current;
+			Tasklist list = new Tasklist();
+			list.LoadFilteredTasks(filter);
+			Assert.Equal(1, list.GetTasksCount());
+
+			Assert.True(fin.AssignAllFutureTasks("acc", 0));
+			int nIncident = 0;
+			Assert.True(list.GetFirstTask().Send(null, null, null, ref nIncident, out strError));
+			Assert.Equal("acc", WFServerStub.Server.Current.Tasks.Last().Props.tbstrAssignedToUser);
+			Assert.Equal("fin", WFServerStub.Server.Current.Tasks.Last().Props.tbstrUser);
+			Assert.True(fin.AssignAllFutureTasks("cash", DateTime.Now.AddDays(-1).ToOADate()));
+			Assert.Throws<System.Runtime.InteropServices.COMException>(() => acc.AssignAllCurrentTasks("nobody"));
+		}
+
+		[Fact]
+		public void ReturnSaveRefreshAbortAndSendFrom()
+		{
+			Start("Taxi", 1);
+			string strError;
+			Task check = new Task();
+			check.InitializeFromNextQueueTask("cash", out strError);
+			Assert.True(check.SetVariableValue("NOTE", "saved", out strError));
+			Assert.True(check.Save(null, out strError));
+			Assert.True(check.SetVariableValue("NOTE", "dropped", out strError));
+			Assert.True(check.Refresh(null, out strError));
+			object objNote;
+			check.GetVariableValue("NOTE", out objNote, out strError);
+			Assert.Equal("saved", objNote);
+
+			Assert.True(check.Return(new[] { Var("NOTE", "receipt missing") }, "back", null, out strError));
+			TasklistFilter filter = new TasklistFilter();
+			filter.strArrUserName = new[] { "acc" };
+			filter.nFiltersMask = Filters.nFilter_Current;
+			Tasklist list = new Tasklist();
+			list.LoadFilteredTasks(filter);
+			Task request = list.GetFirstTask();
+			Assert.Equal("Request", request.strStepName);
+			Assert.Equal("Request.aspx?TaskID=" + request.strTaskId + "&UserName=acc", request.strFormUrl);
+			request.GetVariableValue("NOTE", out objNote, out strError);
+			Assert.Equal("receipt missing", objNote);
+			Assert.Equal((int)MGlobalStructsLib.TaskStatus.TASK_STATUS_RETURNED, Open(check.strTaskId).nTaskStatus);
+
+			int nIncident = 0;
+			Assert.True(request.SendFrom("cash", null, null, null, ref nIncident, out strError));
+			Assert.Equal(1, nIncident);
+			Task again = new Task();
+			again.InitializeFromNextQueueTask("fin", out strError);
+			Assert.Equal("Check", again.strStepName);
+			Assert.True(again.Abort(out strError));
+			Assert.Equal((int)MGlobalStructsLib.TaskStatus.TASK_STATUS_ABORTED, Open(again.strTaskId).nTaskStatus);
+		}
+
+		[Fact]
+		public void TasksKeepSpreadsheetAndStorages()
+		{
+			Start("Taxi", 1);
+			string strError;
+			Task check = new Task();
+			check.InitializeFromNextQueueTask("cash", out strError);
+			object objSS, objTraining, objAgain, objTemplate;
+			Assert.True(check.GetLocalSS(out objSS));
+			Assert.Null(objSS);
+			byte[] sheet = { 1, 2, 3 };
+			Assert.True(check.SetLocalSS(sheet));
+			Assert.True(Open(check.strTaskId).GetLocalSS(out objSS));
+			Assert.Same(sheet, objSS);
+			Assert.True(check.GetTrainingStorage("Check", out objTraining));
+			Assert.True(check.GetTrainingStorage("Check", out objAgain));
+			Assert.NotNull(objTraining);
+			Assert.Same(objTraining, objAgain);
+			Assert.True(Open(check.strTaskId).GetTemplateStorage("Check", out objTemplate));
+		}
 	}
 }
