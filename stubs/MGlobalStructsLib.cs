@@ -293,15 +293,47 @@ namespace MGlobalStructsLib
 		public uint tdwProcessVersion, tdwIncident, tdwStatus;
 		public double tdElapsedTime, tdEndTime, tdStartTime, tdTimeLimit;
 
-		public void DeSerialize(object objData) { throw new NotImplementedException(); }
+		public void DeSerialize(object objData)
+		{
+			foreach (System.Reflection.FieldInfo f in typeof(MCUIncidentClass).GetFields())
+				f.SetValue(this, f.GetValue(objData));
+		}
 	}
 
+	/// <summary>
+	/// An incident's status and the tasks of its steps.
+	/// </summary>
 	public class MCUIncidentStatusClass
 	{
+		private static readonly byte[] m_BlankGif = Convert.FromBase64String("R0lGODlhAQABAIAAAP///wAAACH5BAEAAAAALAAAAAABAAEAAAICRAEAOw==");
 		public uint tdwIncidentStatus;
 		public object tIMUTasksRes;
 
-		public void DeSerialize(object objData) { throw new NotImplementedException(); }
-		public object GetGraphicalIncStatus(string strProcess, int nIncident, int nVersion) { throw new NotImplementedException(); }
+		public static object Serialize(IncidentRec inc)
+		{
+			MCUIncidentStatusClass data = new MCUIncidentStatusClass();
+			data.tdwIncidentStatus = inc.nStatus;
+			MUTasksResClass tasks = new MUTasksResClass();
+			tasks.DeSerialize(MUTasksResClass.Serialize(Server.Current.TasksOf(inc)));
+			data.tIMUTasksRes = tasks;
+			return data;
+		}
+
+		public void DeSerialize(object objData)
+		{
+			tdwIncidentStatus = ((MCUIncidentStatusClass)objData).tdwIncidentStatus;
+			tIMUTasksRes = ((MCUIncidentStatusClass)objData).tIMUTasksRes;
+		}
+
+		/// <summary>
+		/// The picture of an incident's status: a plain blank GIF for an incident that exists, null otherwise.
+		/// </summary>
+		public object GetGraphicalIncStatus(string strProcess, int nIncident, int nVersion)
+		{
+			foreach (IncidentRec inc in Server.Current.Incidents)
+				if (inc.Process.strName == strProcess && inc.nNo == nIncident)
+					return m_BlankGif.Clone();
+			return null;
+		}
 	}
 }

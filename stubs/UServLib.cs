@@ -323,9 +323,77 @@ namespace UServLib
 	}
 
 	/// <summary>
+	/// The variables of a task's or an incident's interface, kept until they are sent or saved.
+	/// </summary>
+	public abstract class VariablesInfo
+	{
+		protected Server m_srv = Server.Current;
+		internal Dictionary<string, object[]> m_vars = new Dictionary<string, object[]>();
+
+		protected abstract ProcessDef Process { get; }
+		protected abstract IncidentRec Incident { get; }
+
+		public void GetTaskVariablesNames(ref object objNames)
+		{
+			List<string> names = new List<string>(Process.Variables);
+			foreach (string strName in m_vars.Keys)
+				if (!names.Contains(strName))
+					names.Add(strName);
+			objNames = names.ToArray();
+		}
+
+		private object[] Values(string strName)
+		{
+			object[] values;
+			if (m_vars.TryGetValue(strName, out values))
+				return values;
+			if (Process.Variables.Contains(strName))
+				return new object[] { null };
+			throw Server.Fail("Unknown variable: " + strName);
+		}
+		public void GetVarValue(string strName, int nTable, ref object objValue)
+		{
+			object[] values = Values(strName);
+			objValue = values.Length == 1 ? values[0] : values.Clone();
+		}
+
+		public void GetVarValues(string strName, int nTable, ref object objValues) { objValues = Values(strName).Clone(); }
+		public void GetVarValueAtIdx(string strName, int nTable, int nIndex, ref object objValue) { objValue = Values(strName)[nIndex]; }
+
+		public void SetVarValue(string strName, object objValue)
+		{
+			m_vars[strName] = objValue is Array ? ((Array)objValue).Cast<object>().ToArray() : new object[] { objValue };
+		}
+
+		public void SetVarValues(string strName, object objValues) { SetVarValue(strName, (Array)objValues); }
+
+		public void SetVarValueAtIdx(string strName, int nIndex, object objValue)
+		{
+			object[] values = m_vars.ContainsKey(strName) ? m_vars[strName] : new object[0];
+			if (values.Length <= nIndex)
+				Array.Resize(ref values, nIndex + 1);
+			values[nIndex] = objValue;
+			m_vars[strName] = values;
+		}
+
+		public void ReloadVariables()
+		{
+			m_vars = new Dictionary<string, object[]>();
+			if (Incident != null)
+				foreach (KeyValuePair<string, object[]> v in Incident.Vars)
+					m_vars[v.Key] = (object[])v.Value.Clone();
+		}
+
+		public void SaveVariables()
+		{
+			m_srv.Commit(Incident, m_vars);
+		}
+	}
+
+	/// <summary>
 	/// A task's interface: its properties, its variables (kept until sent or saved) and its actions.
 	/// </summary>
-	public class WFSIncInfoClass : ITaskInfo, UMSERVLib.ITaskInfo
+	public class WFSIncInfoClass : VariablesInfo, ITaskInfo, UMSERVLib.ITaskInfo
 	{
 		private static readonly string[] m_PropertyFields = {
 			"tbstrAssignedToUser", "tbstrDescription", "tbstrHelpURL", "tbstrProcessName", "tbstrRecipient", "tbstrStepID",
@@ -334,18 +402,18 @@ namespace UServLib
 			"tdUrgentTime", "tdwIncidentNo", "tdwPriority", "tdwProcessVersion", "tdwRecipientType", "tdwStatus",
 			"tdwStepProps", "tdwStepType", "tdwSubStatus" };
 
-		private Server m_srv = Server.Current;
 		internal TaskRec m_task;
-		internal Dictionary<string, object[]> m_vars;
 		private int m_nEvent = (int)RensatixEvent.UEVENT_APP_OTHER;
 		public object[] EvalInfo;
 
 		public int EventForContext { get { return m_nEvent; } }
+		protected override ProcessDef Process { get { return m_task.Process; } }
+		protected override IncidentRec Incident { get { return m_task.Incident; } }
 
 		public void FindTaskAndInit(string strUser, string strTaskId, string strReserved)
 		{
 			m_task = m_srv.GetTask(strTaskId, strUser);
-			Refresh();
+			ReloadVariables();
 		}
 
 		public void GetSS(ref object objSpreadSheet) { objSpreadSheet = m_task.objSS; }
@@ -379,50 +447,6 @@ namespace UServLib
 				objValue = DateTime.FromOADate((double)objValue);
 		}
 
-		public void GetTaskVariablesNames(ref object objNames)
-		{
-			List<string> names = new List<string>(m_task.Process.Variables);
-			foreach (string strName in m_vars.Keys)
-				if (!names.Contains(strName))
-					names.Add(strName);
-			objNames = names.ToArray();
-		}
-
-		private object[] Values(string strName)
-		{
-			object[] values;
-			if (m_vars.TryGetValue(strName, out values))
-				return values;
-			if (m_task.Process.Variables.Contains(strName))
-				return new object[] { null };
-			throw Server.Fail("Unknown variable: " + strName);
-		}
-
-		public void GetVarValue(string strName, int nTable, ref object objValue)
-		{
-			object[] values = Values(strName);
-			objValue = values.Length == 1 ? values[0] : values.Clone();
-		}
-
-		public void GetVarValues(string strName, int nTable, ref object objValues) { objValues = Values(strName).Clone(); }
-		public void GetVarValueAtIdx(string strName, int nTable, int nIndex, ref object objValue) { objValue = Values(strName)[nIndex]; }
-
-		public void SetVarValue(string strName, object objValue)
-		{
-			m_vars[strName] = objValue is Array ? ((Array)objValue).Cast<object>().ToArray() : new object[] { objValue };
-		}
-
-		public void SetVarValues(string strName, object objValues) { SetVarValue(strName, (Array)objValues); }
-
-		public void SetVarValueAtIdx(string strName, int nIndex, object objValue)
-		{
-			object[] values = m_vars.ContainsKey(strName) ? m_vars[strName] : new object[0];
-			if (values.Length <= nIndex)
-				Array.Resize(ref values, nIndex + 1);
-			values[nIndex] = objValue;
-			m_vars[strName] = values;
-		}
-
 		private void KeepPriority()
 		{
 			object[] priority;
@@ -451,33 +475,130 @@ namespace UServLib
 		public void Save()
 		{
 			KeepPriority();
-			m_srv.Commit(m_task.Incident, m_vars);
+			SaveVariables();
 		}
 
-		public void Refresh()
-		{
-			m_vars = new Dictionary<string, object[]>();
-			if (m_task.Incident != null)
-				foreach (KeyValuePair<string, object[]> v in m_task.Incident.Vars)
-					m_vars[v.Key] = (object[])v.Value.Clone();
-		}
+		public void Refresh() { ReloadVariables(); }
 
 		public void Abort() { m_srv.Complete(m_task, TaskStatus.TASK_STATUS_ABORTED); }
 
-		public void InitFromEngineTask(ITask objTask, IIncident objIncident) { throw new NotImplementedException(); }
+		/// <summary>
+		/// The interface of an engine task, answering the event the engine task was created for.
+		/// </summary>
+		public void InitFromEngineTask(ITask objTask, IIncident objIncident)
+		{
+			OENGINELib.TaskClass task = (OENGINELib.TaskClass)objTask;
+			m_task = task.m_task;
+			m_nEvent = task.EventForContext;
+			EvalInfo = task.EvalInfo;
+			ReloadVariables();
+		}
 	}
 
-	public class WFSIncidentClass
+	/// <summary>
+	/// An incident's interface: its properties, its variables, its steps and its abort.
+	/// </summary>
+	public class WFSIncidentClass : VariablesInfo, IRIncidentInfo, UMSERVLib.IRIncidentInfo
 	{
-		public void InitFromEngineIncident(int nFlags, IIncident objIncident) { throw new NotImplementedException(); }
+		private static readonly string[] m_PropertyFields = {
+			"tbstrDescription", "tbstrHelpURL", "tbstrInitiator", "tbstrParentTaskID", "tbstrProcessName", "tdElapsedTime",
+			"tdEndTime", "tdStartTime", "tdTimeLimit", "tdwIncident", "tdwProcessVersion", "tdwStatus" };
+
+		internal IncidentRec m_inc;
+		private int m_nEvent = -1;
+
+		public int EventForContext { get { return m_nEvent; } }
+		protected override ProcessDef Process { get { return m_inc.Process; } }
+		protected override IncidentRec Incident { get { return m_inc; } }
+
+		internal void Init(IncidentRec inc)
+		{
+			m_inc = inc;
+			ReloadVariables();
+		}
+
+		public void InitFromEngineIncident(int nFlags, IIncident objIncident)
+		{
+			OENGINELib.IncidentClass inc = (OENGINELib.IncidentClass)objIncident;
+			m_nEvent = inc.EventForContext;
+			Init(inc.m_inc);
+		}
+
+		public void InternalGetIncidentProperties(ref object objIncident)
+		{
+			objIncident = m_srv.Snapshot(m_inc);
+		}
+
+		public void GetIncidentProperty(IncidentProperties nProperty, ref object objValue)
+		{
+			objValue = typeof(MCUIncidentClass).GetField(m_PropertyFields[(int)nProperty]).GetValue(m_srv.Snapshot(m_inc));
+		}
+
+		public void Abort(string strUser, string strReason) { m_srv.AbortIncident(m_inc); }
+		public void AbortStep(string strStepLabel) { m_srv.AbortStep(m_inc, strStepLabel); }
+
+		public void DirectActivateStep(string strStepLabel)
+		{
+			m_srv.Activate(m_inc, m_srv.GetStep(m_inc.Process, strStepLabel), null);
+		}
+
+		/// <summary>
+		/// Completes the task given and activates the step after it.
+		/// </summary>
+		public void DirectActivateStep2(ITaskInfo objAfterTask, string strStepLabel, bool bEvaluateActConditions)
+		{
+			m_srv.Complete(((WFSIncInfoClass)objAfterTask).m_task, TaskStatus.TASK_STATUS_COMPLETE);
+			DirectActivateStep(strStepLabel);
+		}
+
+		public void ActivateStepWithRecipient(ITaskInfo objStepTask, int nUserType, string strUser)
+		{
+			m_srv.Activate(m_inc, ((WFSIncInfoClass)objStepTask).m_task.Step, strUser);
+		}
+
+		public void GetStepStatus(string strStepId, string strStepLabel, ref int nStatus, ref int nFlags)
+		{
+			nStatus = m_srv.StepStatus(m_inc, strStepLabel);
+			nFlags = 0;
+		}
 	}
 
+	/// <summary>
+	/// The incident server.
+	/// </summary>
 	public class UIServClass
 	{
-		public void GetIncidentForBRIVEREX(byte nType, ushort nFlags, string strProcess, uint nIncident, ref object objIncident) { throw new NotImplementedException(); }
-		public void AbortIncident(byte nType, ushort nFlags, uint nReserved, string strUser, string strProcess, uint nIncident, string strReason) { throw new NotImplementedException(); }
-		public void DeleteIncident(byte nType, ushort nFlags, uint nReserved, string strProcess, uint nIncident) { throw new NotImplementedException(); }
-		public void GetDetailedIncidentStatus(byte nType, ushort nFlags, uint nReserved, string strProcess, uint nIncident, ref object objStatus) { throw new NotImplementedException(); }
-		public void GetIncidentInterface(byte nType, ushort nFlags, string strProcess, uint nIncident, ref IRIncidentInfo objInfo) { throw new NotImplementedException(); }
+		private Server m_srv = Server.Current;
+
+		/// <summary>
+		/// An incident's properties; null for an incident that does not exist.
+		/// </summary>
+		public void GetIncidentForBRIVEREX(byte nType, ushort nFlags, string strProcess, uint nIncident, ref object objIncident)
+		{
+			IncidentRec inc = m_srv.Incidents.Find(i => i.Process.strName == strProcess && i.nNo == nIncident);
+			objIncident = inc == null ? null : m_srv.Snapshot(inc);
+		}
+
+		public void AbortIncident(byte nType, ushort nFlags, uint nReserved, string strUser, string strProcess, uint nIncident, string strReason)
+		{
+			m_srv.AbortIncident(m_srv.GetIncident(strProcess, nIncident));
+		}
+
+		public void DeleteIncident(byte nType, ushort nFlags, uint nReserved, string strProcess, uint nIncident)
+		{
+			m_srv.DeleteIncident(m_srv.GetIncident(strProcess, nIncident));
+		}
+
+		public void GetDetailedIncidentStatus(byte nType, ushort nFlags, uint nReserved, string strProcess, uint nIncident, ref object objStatus)
+		{
+			objStatus = MCUIncidentStatusClass.Serialize(m_srv.GetIncident(strProcess, nIncident));
+		}
+
+		public void GetIncidentInterface(byte nType, ushort nFlags, string strProcess, uint nIncident, ref IRIncidentInfo objInfo)
+		{
+			WFSIncidentClass info = new WFSIncidentClass();
+			info.Init(m_srv.GetIncident(strProcess, nIncident));
+			objInfo = info;
+		}
 	}
 }

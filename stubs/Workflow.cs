@@ -313,5 +313,83 @@ namespace WFServerStub
 					return true;
 			return false;
 		}
+
+		public List<TaskRec> TasksOf(IncidentRec inc)
+		{
+			return Tasks.FindAll(t => t.Incident == inc);
+		}
+
+		public StepDef GetStep(ProcessDef proc, string strLabel)
+		{
+			StepDef step = proc.Steps.Find(s => s.strLabel == strLabel);
+			if (step == null)
+				throw Fail("Unknown step: " + strLabel);
+			return step;
+		}
+
+		private static bool IsOpen(TaskRec t)
+		{
+			return t.Props.tdwStatus == (uint)TaskStatus.TASK_STATUS_ACTIVE || t.Props.tdwStatus == (uint)TaskStatus.TASK_STATUS_INQUEUE;
+		}
+
+		/// <summary>
+		/// Aborts the open tasks of an incident's step.
+		/// </summary>
+		public void AbortStep(IncidentRec inc, string strLabel)
+		{
+			GetStep(inc.Process, strLabel);
+			foreach (TaskRec t in TasksOf(inc))
+				if (t.Step.strLabel == strLabel && IsOpen(t))
+					Complete(t, TaskStatus.TASK_STATUS_ABORTED);
+		}
+
+		public void AbortIncident(IncidentRec inc)
+		{
+			foreach (TaskRec t in TasksOf(inc))
+				if (IsOpen(t))
+					Complete(t, TaskStatus.TASK_STATUS_ABORTED);
+			inc.nStatus = INCIDENT_ABORTED;
+			inc.dEnd = Now();
+		}
+
+		public void DeleteIncident(IncidentRec inc)
+		{
+			if (inc.nStatus == INCIDENT_ACTIVE)
+				throw Fail("A running incident cannot be deleted");
+			Tasks.RemoveAll(t => t.Incident == inc);
+			Incidents.Remove(inc);
+		}
+
+		/// <summary>
+		/// A step's status in an incident (UServLib.WFSTEP_STATUS): running while one of its tasks is open,
+		/// else as its last task ended; not activated when it has none.
+		/// </summary>
+		public int StepStatus(IncidentRec inc, string strLabel)
+		{
+			GetStep(inc.Process, strLabel);
+			List<TaskRec> tasks = TasksOf(inc).FindAll(t => t.Step.strLabel == strLabel);
+			if (tasks.Count == 0)
+				return 0;
+			if (tasks.Exists(IsOpen))
+				return 1;
+			return tasks[tasks.Count - 1].Props.tdwStatus == (uint)TaskStatus.TASK_STATUS_ABORTED ? 4 : 2;
+		}
+
+		public MCUIncidentClass Snapshot(IncidentRec inc)
+		{
+			MCUIncidentClass data = new MCUIncidentClass();
+			data.tbstrProcessName = inc.Process.strName;
+			data.tdwProcessVersion = inc.Process.nVersion;
+			data.tdwIncident = inc.nNo;
+			data.tbstrDescription = inc.strSummary;
+			data.tbstrInitiator = inc.strInitiator;
+			data.tbstrHelpURL = inc.Process.strHelpURL;
+			data.tbstrParentTaskID = "";
+			data.tdwStatus = inc.nStatus;
+			data.tdStartTime = inc.dStart;
+			data.tdEndTime = inc.dEnd;
+			data.tdElapsedTime = (inc.dEnd == 0 ? Now() : inc.dEnd) - inc.dStart;
+			return data;
+		}
 	}
 }
