@@ -50,19 +50,26 @@ namespace UServLib
 
 	public interface IIncident { }
 
-	public interface ITaskInfo
+	/// <summary>
+	/// The variables of a task's and an incident's interface.
+	/// </summary>
+	public interface IVariablesInfo
 	{
-		int EventForContext { get; }
-		void SetEValInfo(string strStepId, int nEvent, DateTime dtEventTime, object objEvalInfo);
-		void InternalGetTaskProperties(ref object objTaskData);
-		void GetTaskProperty(TaskProperties nProperty, ref object objValue);
-		void GetTaskVariablesNames(ref object objNames);
 		void GetVarValue(string strName, int nTable, ref object objValue);
 		void GetVarValues(string strName, int nTable, ref object objValues);
 		void GetVarValueAtIdx(string strName, int nTable, int nIndex, ref object objValue);
 		void SetVarValue(string strName, object objValue);
 		void SetVarValues(string strName, object objValues);
 		void SetVarValueAtIdx(string strName, int nIndex, object objValue);
+	}
+
+	public interface ITaskInfo : IVariablesInfo
+	{
+		int EventForContext { get; }
+		void SetEValInfo(string strStepId, int nEvent, DateTime dtEventTime, object objEvalInfo);
+		void InternalGetTaskProperties(ref object objTaskData);
+		void GetTaskProperty(TaskProperties nProperty, ref object objValue);
+		void GetTaskVariablesNames(ref object objNames);
 		void Send(int nFlags);
 		void TransactSend(int nFlags, ref uint dwIncident);
 		void Return();
@@ -71,17 +78,11 @@ namespace UServLib
 		void Abort();
 	}
 
-	public interface IRIncidentInfo
+	public interface IRIncidentInfo : IVariablesInfo
 	{
 		int EventForContext { get; }
 		void InternalGetIncidentProperties(ref object objIncident);
 		void GetIncidentProperty(IncidentProperties nProperty, ref object objValue);
-		void GetVarValue(string strName, int nTable, ref object objValue);
-		void GetVarValues(string strName, int nTable, ref object objValues);
-		void GetVarValueAtIdx(string strName, int nTable, int nIndex, ref object objValue);
-		void SetVarValue(string strName, object objValue);
-		void SetVarValues(string strName, object objValues);
-		void SetVarValueAtIdx(string strName, int nIndex, object objValue);
 		void SaveVariables();
 		void ReloadVariables();
 		void Abort(string strUser, string strReason);

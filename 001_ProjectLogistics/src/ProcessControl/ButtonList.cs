@@ -68,8 +68,8 @@ namespace ProcessControl
 			Variable[] vars = Form.Collect(Page);
 			int nIncident = 0;
 			string strError;
-			object objNumber = Array.Find(vars, v => v.strVariableName == "ITEMNUMBER");
-			string strSummary = objNumber == null ? null : (string)((Variable)objNumber).objVariableValue[0];
+			Variable number = Array.Find(vars, v => v.strVariableName == "ITEMNUMBER");
+			string strSummary = number == null ? null : (string)number.objVariableValue[0];
 			bool bSent = bReturn ? task.Return(vars, null, null, out strError) : task.Send(vars, null, strSummary, ref nIncident, out strError);
 			if (!bSent)
 			{
