@@ -171,6 +171,15 @@ namespace WFServerStub
 		}
 
 		/// <summary>
+		/// A user by user name, or by ID when the key is a number.
+		/// </summary>
+		public Person GetPersonByNameOrID(string strKey)
+		{
+			int nID;
+			return int.TryParse(strKey, out nID) ? GetPersonByID(nID) : GetPerson(strKey);
+		}
+
+		/// <summary>
 		/// A department by its ID or its name; null when there is none.
 		/// </summary>
 		public Dept FindDept(string strKey)

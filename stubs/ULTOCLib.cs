@@ -109,11 +109,7 @@ namespace ULTOCLib
 
 		public void GetJFGMembers(byte nSort, uint nFlags, string strJFG, out object objData)
 		{
-			List<Person> people = new List<Person>();
-			foreach (Person p in m_srv.People)
-				foreach (Job job in p.Jobs)
-					if (m_srv.JFGName(job) == strJFG)
-						people.Add(p);
+			List<Person> people = m_srv.MembersOf(strJFG);
 			if (people.Count == 0)
 				throw Server.Fail("Unknown job function group: " + strJFG);
 			BlobWriter bw = new BlobWriter().UInt32((uint)people.Count);
@@ -265,8 +261,7 @@ namespace ULTOCLib
 		/// </summary>
 		public void GetSubordinates2(byte nSort, uint nFlags, string strDepartment, string strIdentifier, ref object objData, int nOCView)
 		{
-			int nID;
-			Person boss = int.TryParse(strIdentifier, out nID) ? m_srv.GetPersonByID(nID) : m_srv.GetPerson(strIdentifier);
+			Person boss = m_srv.GetPersonByNameOrID(strIdentifier);
 			Dept dept = m_srv.FindDept(strDepartment);
 			List<byte[]> records = new List<byte[]>();
 			foreach (Person p in m_srv.People)
@@ -289,8 +284,7 @@ namespace ULTOCLib
 
 		public void GetPrimaryJobFunction(byte nSort, uint nFlags, string strUser, out string strJobFunction)
 		{
-			int nID;
-			Person p = int.TryParse(strUser, out nID) ? m_srv.GetPersonByID(nID) : m_srv.GetPerson(strUser);
+			Person p = m_srv.GetPersonByNameOrID(strUser);
 			Job job = m_srv.PrimaryJob(p);
 			strJobFunction = job == null ? "" : job.strFunction;
 		}

@@ -157,7 +157,12 @@ namespace WFServerStub
 		/// </summary>
 		public TaskRec InitiateTask(ProcessDef proc, string strUser)
 		{
-			TaskRec t = NewTask(proc, proc.Steps[0], null, "S" + proc.nIndex);
+			return UserTask(proc, proc.Steps[0], null, "S" + proc.nIndex, strUser);
+		}
+
+		private TaskRec UserTask(ProcessDef proc, StepDef step, IncidentRec inc, string strTaskID, string strUser)
+		{
+			TaskRec t = NewTask(proc, step, inc, strTaskID);
 			t.Props.tbstrUser = strUser;
 			t.Props.tbstrRecipient = strUser;
 			t.Props.tbstrUserFullName = FullNameOf(strUser);
@@ -247,11 +252,7 @@ namespace WFServerStub
 				inc.strInitiator = t.Props.tbstrAssignedToUser;
 				inc.dStart = Now();
 				Incidents.Add(inc);
-				TaskRec begin = NewTask(t.Process, t.Step, inc, "T" + m_nNextTask++);
-				begin.Props.tbstrUser = begin.Props.tbstrRecipient = t.Props.tbstrUser;
-				begin.Props.tbstrUserFullName = t.Props.tbstrUserFullName;
-				begin.Props.tdwRecipientType = RECIPIENT_USER;
-				AssignTo(begin, t.Props.tbstrAssignedToUser);
+				TaskRec begin = UserTask(t.Process, t.Step, inc, "T" + m_nNextTask++, t.Props.tbstrAssignedToUser);
 				Tasks.Add(begin);
 				t = begin;
 			}

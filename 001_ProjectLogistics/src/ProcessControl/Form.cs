@@ -118,7 +118,9 @@ namespace ProcessControl
 			{
 				List<string> columns = Columns(table);
 				List<string[]> rows = new List<string[]>();
-				for (int i = 0; columns.Count > 0 && values.ContainsKey(columns[0]) && values[columns[0]] != null && i < values[columns[0]].Length; i++)
+				object[] first;
+				int nRows = columns.Count > 0 && values.TryGetValue(columns[0], out first) && first != null ? first.Length : 0;
+				for (int i = 0; i < nRows; i++)
 					rows.Add(columns.ConvertAll(c => values.ContainsKey(c) && values[c] != null && i < values[c].Length ? Convert.ToString(values[c][i]) : "").ToArray());
 				Bind(table, rows);
 			}
