@@ -157,7 +157,7 @@ namespace UServLib
 				br.ReadInt32();
 				int nSortColumn = br.ReadInt32();
 				if (nSortColumn != 0)
-					filter.AddSortOrder((uint)nSortColumn, (short)(nSortDirection == 0 ? 1 : 0));
+					filter.AddSortOrder((uint)nSortColumn, (short)(nSortDirection == 2 ? 0 : 1));
 				for (int j = 0; j < nAssociates; j++)
 				{
 					br.ReadInt32();
@@ -463,25 +463,32 @@ namespace UServLib
 
 		public void TransactSend(int nFlags, ref uint dwIncident)
 		{
+			m_srv.CheckOpen(m_task);
 			KeepPriority();
 			dwIncident = m_srv.Send(m_task, m_vars);
 		}
 
 		public void Return()
 		{
+			m_srv.CheckOpen(m_task);
 			KeepPriority();
 			m_srv.Return(m_task, m_vars);
 		}
 
 		public void Save()
 		{
+			m_srv.CheckOpen(m_task);
 			KeepPriority();
 			SaveVariables();
 		}
 
 		public void Refresh() { ReloadVariables(); }
 
-		public void Abort() { m_srv.Complete(m_task, TaskStatus.TASK_STATUS_ABORTED); }
+		public void Abort()
+		{
+			m_srv.CheckOpen(m_task);
+			m_srv.Complete(m_task, TaskStatus.TASK_STATUS_ABORTED);
+		}
 
 		/// <summary>
 		/// The interface of an engine task, answering the event the engine task was created for.
@@ -540,6 +547,7 @@ namespace UServLib
 
 		public void DirectActivateStep(string strStepLabel)
 		{
+			m_srv.CheckRunning(m_inc);
 			m_srv.Activate(m_inc, m_srv.GetStep(m_inc.Process, strStepLabel), null);
 		}
 
@@ -548,12 +556,15 @@ namespace UServLib
 		/// </summary>
 		public void DirectActivateStep2(ITaskInfo objAfterTask, string strStepLabel, bool bEvaluateActConditions)
 		{
+			m_srv.CheckRunning(m_inc);
+			m_srv.GetStep(m_inc.Process, strStepLabel);
 			m_srv.Complete(((WFSIncInfoClass)objAfterTask).m_task, TaskStatus.TASK_STATUS_COMPLETE);
 			DirectActivateStep(strStepLabel);
 		}
 
 		public void ActivateStepWithRecipient(ITaskInfo objStepTask, int nUserType, string strUser)
 		{
+			m_srv.CheckRunning(m_inc);
 			m_srv.Activate(m_inc, ((WFSIncInfoClass)objStepTask).m_task.Step, strUser);
 		}
 

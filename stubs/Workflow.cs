@@ -127,7 +127,8 @@ namespace WFServerStub
 			p.tbstrStepLabel = step.strLabel;
 			p.tdwStepType = step.nType;
 			p.tbstrHelpURL = step.strHelpURL;
-			p.tdwPriority = 2;
+			object[] priority;
+			p.tdwPriority = inc != null && inc.Vars.TryGetValue("SYS_PRIORITY", out priority) && priority.Length > 0 && priority[0] != null ? Convert.ToUInt32(priority[0]) : 2;
 			p.tdStartTime = Now();
 			if (inc != null)
 			{
@@ -285,6 +286,26 @@ namespace WFServerStub
 			Activate(t.Incident, prev, prev.nType == STEP_BEGIN ? t.Incident.strInitiator : null);
 		}
 
+		/// <summary>
+		/// Refuses a task that is completed, returned, aborted or deleted.
+		/// </summary>
+		public void CheckOpen(TaskRec t)
+		{
+			TaskStatus nStatus = (TaskStatus)t.Props.tdwStatus;
+			if (nStatus == TaskStatus.TASK_STATUS_COMPLETE || nStatus == TaskStatus.TASK_STATUS_RETURNED || nStatus == TaskStatus.TASK_STATUS_ABORTED
+				|| (t.Incident != null && !Tasks.Contains(t)))
+				throw Fail("The task " + t.Props.tbstrTaskID + " is no longer open");
+		}
+
+		/// <summary>
+		/// Refuses an incident that is completed or aborted.
+		/// </summary>
+		public void CheckRunning(IncidentRec inc)
+		{
+			if (inc.nStatus != INCIDENT_ACTIVE)
+				throw Fail("The incident " + inc.nNo + " is no longer running");
+		}
+
 		public void Complete(TaskRec t, TaskStatus nStatus)
 		{
 			t.Props.tdwStatus = (uint)nStatus;
@@ -346,6 +367,7 @@ namespace WFServerStub
 
 		public void AbortIncident(IncidentRec inc)
 		{
+			CheckRunning(inc);
 			foreach (TaskRec t in TasksOf(inc))
 				if (IsOpen(t))
 					Complete(t, TaskStatus.TASK_STATUS_ABORTED);

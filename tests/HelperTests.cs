@@ -58,7 +58,13 @@ namespace ObsaLix.Tests
 		{
 			foreach (Tracer.Level level in Enum.GetValues(typeof(Tracer.Level)))
 				Assert.True(Tracer.Trace(this, "message", level));
+			StringWriter log = new StringWriter();
+			System.Diagnostics.TextWriterTraceListener listener = new System.Diagnostics.TextWriterTraceListener(log);
+			System.Diagnostics.Trace.Listeners.Add(listener);
 			Assert.True(Tracer.Trace(this, "message"));
+			System.Diagnostics.Trace.Listeners.Remove(listener);
+			listener.Flush();
+			Assert.Contains("ObsaLix.Tests.HelperTests.TracerTracesDumpsAndJudgesExceptions(): message", log.ToString());
 			Assert.True(Tracer.Trace(null, "with things", Tracer.Level.Always, 2, new Dumped(), new Exception("x")));
 
 			string strDump = Tracer.DumpObject(new Dumped());

@@ -141,6 +141,8 @@ namespace ObsaLix.Tests
 			Assert.True(Incident.ReCreateEngineContext(ref strProcess, ref nIncident, CheckTaskId(1), (int)UServLib.EventsForContext.E_NEW_INCIDENT, out inc, out task));
 			Assert.True(inc.GetVariableValue("AMOUNT", out objValue, out strError));
 			Assert.False(task.GetVariableValue("AMOUNT", out objValue, out strError));
+			Assert.Throws<Exception>(() => inc.ActivateStepAfterTask(ref task, "Nope", false));
+			Assert.Equal((int)MGlobalStructsLib.TaskStatus.TASK_STATUS_INQUEUE, TaskTests.Open(CheckTaskId(1)).nTaskStatus);
 			Assert.True(inc.ActivateStepAfterTask(ref task, "Approve", false));
 			Assert.Equal((int)MGlobalStructsLib.TaskStatus.TASK_STATUS_COMPLETE, TaskTests.Open(CheckTaskId(1)).nTaskStatus);
 			Task approve = TaskTests.Open(Server.Current.Tasks.Last().Props.tbstrTaskID);

@@ -83,10 +83,11 @@ namespace ObsaLix.Tests
 			TasklistFilter filter = new TasklistFilter();
 			filter.strArrUserName = new[] { "fin" };
 			filter.nFiltersMask = Filters.nFilter_Current;
+			filter.nPriorityStart = filter.nPriorityEnd = 1;
 			Assert.True(list.LoadFilteredTasks(filter));
 			Task approve = list.GetFirstTask();
 			Assert.Equal("Approve", approve.strStepName);
-			Assert.Equal(2, approve.nPriority);
+			Assert.Equal(1, approve.nPriority);
 			Assert.Equal("AMOUNT", approve.DataBoundColumns.Single().strColumnName);
 			Assert.Equal(120, approve.DataBoundColumns[0].objColumnValue);
 			Variable[] all;
@@ -95,6 +96,12 @@ namespace ObsaLix.Tests
 			Assert.True(approve.Send(null, null, null, ref nIncident, out strError));
 			Assert.Equal(WFServerStub.Server.INCIDENT_COMPLETED, WFServerStub.Server.Current.Incidents[0].nStatus);
 			Assert.Equal(1u, WFServerStub.Server.Current.Tasks.Single(t => t.Props.tbstrTaskID == check.strTaskId).Props.tdwPriority);
+			Incident done = new Incident();
+			Assert.True(done.LoadIncident("Expense", 1));
+			Assert.False(done.AbortIncident("acc", "late", out strError));
+			Assert.False(done.DirectActivateStep("Approve"));
+			Assert.Equal(WFServerStub.Server.INCIDENT_COMPLETED, WFServerStub.Server.Current.Incidents[0].nStatus);
+			Assert.Equal(3, WFServerStub.Server.Current.Tasks.Count(t => t.Props.tdwIncidentNo == 1));
 			Assert.False(new Task().InitializeFromNextQueueTask("acc", out strError));
 			Assert.Equal("The server returned no task.", strError);
 		}
@@ -174,6 +181,7 @@ namespace ObsaLix.Tests
 			request.GetVariableValue("NOTE", out objNote, out strError);
 			Assert.Equal("receipt missing", objNote);
 			Assert.Equal((int)MGlobalStructsLib.TaskStatus.TASK_STATUS_RETURNED, Open(check.strTaskId).nTaskStatus);
+			Assert.False(check.Save(null, out strError));
 
 			int nIncident = 0;
 			Assert.True(request.SendFrom("cash", null, null, null, ref nIncident, out strError));
@@ -183,6 +191,8 @@ namespace ObsaLix.Tests
 			Assert.Equal("Check", again.strStepName);
 			Assert.True(again.Abort(out strError));
 			Assert.Equal((int)MGlobalStructsLib.TaskStatus.TASK_STATUS_ABORTED, Open(again.strTaskId).nTaskStatus);
+			Assert.False(again.Abort(out strError));
+			Assert.False(Open(again.strTaskId).Return(null, null, null, out strError));
 		}
 
 		[Fact]

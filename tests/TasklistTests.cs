@@ -176,6 +176,14 @@ namespace ObsaLix.Tests
 			saved.GetButtonAt(11, out button);
 			Assert.Equal("Mine", button.strText);
 			Assert.False(button.bShowIt);
+
+			filter.strSummaryFilter = "";
+			view.SetFilter(filter);
+			view.nSortDirection = 1;
+			Assert.True(view.SaveAs("Ascending", "cash"));
+			Assert.True(list.LoadViewTasks("cash", "Ascending"));
+			Assert.Equal(1, list.GetFirstTask().nIncidentNo);
+			Assert.Equal(2, list.GetNextTask().nIncidentNo);
 		}
 	}
 

@@ -213,6 +213,7 @@ namespace ObsaLix.Tests
 			Assert.Contains(">receipt.txt</a>", last.strHtml);
 			AssertHistory(last, "报销申请", "部门审批", "出纳审核", "总经理审批");
 			Assert.EndsWith("流程已结束。", last.Post("ButtonList1$btnApprove").Text("ButtonList1_lblMessage"));
+			Assert.Equal("发送失败：The task could not be sent.", FormPage.Open(approval1.strUrl).Post("ButtonList1$btnApprove").Text("ButtonList1_lblMessage"));
 		}
 
 		[Fact]

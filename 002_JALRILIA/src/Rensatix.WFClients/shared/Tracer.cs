@@ -34,7 +34,16 @@ namespace Rensatix {
         }
 
         public static bool Trace(object sender, string msg) {
-            return Trace(sender, msg, Level.Always);
+            try {
+                if (sender == null) {
+                    sender = AppDomain.CurrentDomain;
+                }
+                writeToLevel(sender, getStackInfo(sender) + msg + "\n", Level.Always);
+            } catch {
+                return false;
+            }
+
+            return true;
         }
 
         public static bool Trace(object sender, string msg, Level level, int depth, params object[] things) {
