@@ -18,7 +18,7 @@ namespace Rensatix {
 
         public Tracer() { }
 
-        public static bool Trace(object sender, string msg, Level level) {
+        public static bool Trace(object sender, string msg, Level level = Level.Always) {
             try {
                 if (sender == null) {
                     sender = AppDomain.CurrentDomain;
@@ -26,19 +26,6 @@ namespace Rensatix {
                 msg = getStackInfo(sender) + msg + "\n";
 
                 writeToLevel(sender, msg, level);
-            } catch {
-                return false;
-            }
-
-            return true;
-        }
-
-        public static bool Trace(object sender, string msg) {
-            try {
-                if (sender == null) {
-                    sender = AppDomain.CurrentDomain;
-                }
-                writeToLevel(sender, getStackInfo(sender) + msg + "\n", Level.Always);
             } catch {
                 return false;
             }
