@@ -557,9 +557,9 @@ namespace UServLib
 		public void DirectActivateStep2(ITaskInfo objAfterTask, string strStepLabel, bool bEvaluateActConditions)
 		{
 			m_srv.CheckRunning(m_inc);
-			m_srv.GetStep(m_inc.Process, strStepLabel);
+			StepDef step = m_srv.GetStep(m_inc.Process, strStepLabel);
 			m_srv.Complete(((WFSIncInfoClass)objAfterTask).m_task, TaskStatus.TASK_STATUS_COMPLETE);
-			DirectActivateStep(strStepLabel);
+			m_srv.Activate(m_inc, step, null);
 		}
 
 		public void ActivateStepWithRecipient(ITaskInfo objStepTask, int nUserType, string strUser)
