@@ -363,10 +363,10 @@ namespace UServLib
 
 		public void SetVarValue(string strName, object objValue)
 		{
-			m_vars[strName] = objValue is Array ? ((Array)objValue).Cast<object>().ToArray() : new object[] { objValue };
+			m_vars[strName] = new object[] { objValue };
 		}
 
-		public void SetVarValues(string strName, object objValues) { SetVarValue(strName, (Array)objValues); }
+		public void SetVarValues(string strName, object objValues) { m_vars[strName] = ((Array)objValues).Cast<object>().ToArray(); }
 
 		public void SetVarValueAtIdx(string strName, int nIndex, object objValue)
 		{

@@ -41,16 +41,17 @@ namespace ObsaLix.Tests
 			log.logError("plain message");
 			Exception ex = new InvalidOperationException("outer", new ArgumentException("inner"));
 			log.logErrorEx(ex);
-			Assert.Equal("\r\ninner\r\n\tInnerExceptioMessage:inner", log.UError);
+			Assert.Equal("\r\n\r\nouter\r\n\t\tSource:\r\n\t\tStackTrace:\r\n\t\tHelpLink:\r\n\tInnerExceptioMessage:inner", log.UError);
 			log.logError(new Exception("alone"));
 			Assert.StartsWith("\r\n\r\nalone", log.UError);
-			Assert.Equal("inner", log.buildErrorString(ex));
+			Assert.Equal("\r\nouter\r\n\t\tSource:", log.buildErrorString(ex));
 		}
 
 		private class Dumped
 		{
 			private int m_nCount = 7;
 			public string m_strName = "dumped";
+			public Dumped m_Next;
 		}
 
 		[Fact]
@@ -71,8 +72,11 @@ namespace ObsaLix.Tests
 			Assert.Contains("m_nCount AS System.Int32 = 7", strDump);
 			Assert.Contains("m_strName AS System.String = dumped", strDump);
 			Assert.Equal("Nothing", Tracer.DumpObject(null));
+			Dumped cycle = new Dumped();
+			cycle.m_Next = cycle;
+			Assert.Contains("+m_Next AS ObsaLix.Tests.HelperTests+Dumped", Tracer.DumpObject(cycle));
 
-			Assert.Equal("inner", Tracer.ErrorMessage(new Exception("outer", new Exception("inner"))));
+			Assert.Equal("\r\nouter\r\n\t\tSource:\r\n\t\tStackTrace:\r\n\t\tHelpLink:\r\n\tInnerExceptioMessage:inner", Tracer.ErrorMessage(new Exception("outer", new Exception("inner"))));
 			Assert.StartsWith("\r\nouter", Tracer.ErrorMessage(new Exception("outer")));
 			Assert.Equal("", Tracer.ErrorMessage(null));
 

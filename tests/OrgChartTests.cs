@@ -48,6 +48,8 @@ namespace ObsaLix.Tests
 			Assert.Equal("1005053", dept.strDepartmentID);
 			Assert.True(m_oc.FindDepartment(null, "1005051", out dept));
 			Assert.Equal("财务部", dept.strDepartmentName);
+			Assert.True(m_oc.FindDepartment("财务部", "1005051", out dept));
+			Assert.Equal("1005051", dept.strDepartmentID);
 			Assert.False(m_oc.FindDepartment("No such", null, out dept));
 			Assert.False(m_oc.FindDepartment("", "", out dept));
 			COMException ex = Assert.Throws<COMException>(() => m_oc.FindDepartment(null, "999", out dept));

@@ -116,6 +116,12 @@ namespace ObsaLix.Tests
 			Task check = queue.GetFirstTask();
 			Assert.Equal("Approvers", check.strGroupName);
 			string strAssigned, strError;
+			object objAmount;
+			Task reused = Open(queue.GetAt(1).strTaskId);
+			reused.GetVariableValue("AMOUNT", out objAmount, out strError);
+			Assert.True(reused.InitializeFromTaskId(check.strTaskId));
+			reused.GetVariableValue("AMOUNT", out objAmount, out strError);
+			Assert.Equal(1, objAmount);
 			Assert.True(check.AssignQueueTask("cash", out strAssigned, out strError));
 			Assert.Equal("cash", Open(check.strTaskId).strAssignedToUser);
 			Assert.True(Open(check.strTaskId).PutTaskInQueue(out strError));
@@ -161,7 +167,7 @@ namespace ObsaLix.Tests
 			string strError;
 			Task check = new Task();
 			check.InitializeFromNextQueueTask("cash", out strError);
-			Assert.True(check.SetVariableValue("NOTE", "saved", out strError));
+			Assert.True(check.SetAllTaskVariables(new[] { Var("NOTE", "saved") }, out strError));
 			Assert.True(check.Save(null, out strError));
 			Assert.True(check.SetVariableValue("NOTE", "dropped", out strError));
 			Assert.True(check.Refresh(null, out strError));

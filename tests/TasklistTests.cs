@@ -150,6 +150,8 @@ namespace ObsaLix.Tests
 			User[] associates;
 			view.GetAssociates(out associates);
 			Assert.Equal("cash", associates.Single().strUserName);
+			new TasklistView().GetAssociates(out associates);
+			Assert.Empty(associates);
 
 			TasklistFilter filter = new TasklistFilter();
 			filter.nFiltersMask = Filters.nFilter_Current;
@@ -184,6 +186,12 @@ namespace ObsaLix.Tests
 			Assert.True(list.LoadViewTasks("cash", "Ascending"));
 			Assert.Equal(1, list.GetFirstTask().nIncidentNo);
 			Assert.Equal(2, list.GetNextTask().nIncidentNo);
+
+			// stored views the server can't read give way to the saved one
+			WFServerStub.Server.Current.GetPerson("cash").objViews = new byte[0];
+			Assert.True(view.SaveAs("Hotels", "cash"));
+			Assert.True(cash.GetViewList(out names));
+			Assert.Equal(new[] { "Hotels" }, names);
 		}
 	}
 

@@ -64,11 +64,12 @@ namespace Rensatix.OC
 					else
 						strFilterOptions += ("(") ;
 					strFilterOptions += ("([CLIENT] = '") ;
-					viewInfo.ListAssociates[i].strUserName =
+					string strUserName =
 						viewInfo.ListAssociates[i].strUserName.Replace("'", "''");
-					strFilterOptions += viewInfo.ListAssociates[i].strUserName ;
+					strFilterOptions += strUserName ;
 					strFilterOptions += ("')");
 				}
+				if (strFilterOptions.Length > 0)
 					strFilterOptions+= (") ");
 			}
 				strConditionsMainClause = "" ;
@@ -111,21 +112,21 @@ namespace Rensatix.OC
 			}
 			if (viewInfo.m_strFilter_ProcessName != null)
 			{
-				strConditionsMainClause+=" AND " ;
+				if (strConditionsMainClause.Length > 0) strConditionsMainClause+=" AND " ;
 				strConditionsMainClause+="([NAME] = '";
 				strConditionsMainClause +=viewInfo.m_strFilter_ProcessName.Replace("'", "''");
 				strConditionsMainClause+="')";
 			}
 			if (viewInfo.m_strSummary != null)
 			{
-				strConditionsMainClause+=" AND " ;
+				if (strConditionsMainClause.Length > 0) strConditionsMainClause+=" AND " ;
 				strConditionsMainClause+="([SUMMARY] = '";
 				strConditionsMainClause +=viewInfo.m_strSummary.Replace("'", "''");
 				strConditionsMainClause+="')";
 			}
 			if (viewInfo.m_strStepLabel != null)
 			{
-				strConditionsMainClause+=" AND " ;
+				if (strConditionsMainClause.Length > 0) strConditionsMainClause+=" AND " ;
 				strConditionsMainClause+="([LABEL] = '";
 				strConditionsMainClause+=viewInfo.m_strStepLabel.Replace("'", "''");
 				strConditionsMainClause+="')";
@@ -135,7 +136,7 @@ namespace Rensatix.OC
 				int nStartingPriority, nEndingPriority;
 				int.TryParse(viewInfo.m_strStartingPriority, out nStartingPriority);
 				int.TryParse(viewInfo.m_strEndingPriority, out nEndingPriority);
-				strConditionsMainClause+=" AND " ;
+				if (strConditionsMainClause.Length > 0) strConditionsMainClause+=" AND " ;
 				strConditionsMainClause+="([PRIORITY] >=";
 				strConditionsMainClause+=nStartingPriority;
 				strConditionsMainClause+=" AND [PRIORITY] <=";
@@ -314,7 +315,8 @@ namespace Rensatix.OC
 			if ( (viewInfo.m_nFilters & Filters.nFilter_Archive) != Filters.nFilter_Archive && (viewInfo.m_nFilters & Rensatix.WFServer.Filters.nFilter_Initiate)  != Rensatix.WFServer.Filters.nFilter_Initiate)
 			{
 				strFilterClause+= strFilterOptions ;
-				strFilterClause+= ("AND ");
+				if (strFilterOptions.Length > 0 && strConditionsMainClause.Length > 0)
+					strFilterClause+= ("AND ");
 			}
 			if (strConditionsMainClause != null && strConditionsMainClause != "")
 			{
@@ -323,7 +325,7 @@ namespace Rensatix.OC
 				strWhereClause+= (")") ;
 				strFilterClause+=strWhereClause ;
 			}
-			strFilterClause+=("AND(([TYPE]<>5))") ;
+			strFilterClause+=(strFilterClause.Length > 0 ? "AND" : "") + "(([TYPE]<>5))" ;
 			return strFilterClause;
 		}
 	}

@@ -82,7 +82,7 @@ namespace GeneralFuncs
 			}
 
 			
-			return iAccume;
+			return iAccume + 1;	// one token more than there are delimiters
 		}
 	}
 }

@@ -52,7 +52,6 @@ namespace NMelbeVia {
             string strMessage = "";
             string strSource = "";
             
-            string strInnerException = "";
 
             if (pException != null) {
                 try {
@@ -77,15 +76,7 @@ namespace NMelbeVia {
                 } catch (Exception j) {
                     string JError = j.Message;
                 }
-                try {
-                    strInnerException = pException.InnerException.Message;
-                } catch {
-                    ;
-                }
-                strErrorInfo = strInnerException;
-                if (strErrorInfo == "") {
-                    strErrorInfo = strMessage + strSource;
-                }
+                strErrorInfo = strMessage + strSource;
                 UError = strErrorInfo;
                 return strErrorInfo;
             }
@@ -97,7 +88,6 @@ namespace NMelbeVia {
             string strSource = "";
             string strStackTrace = "";
             string strHelpLink = "";
-            string strInnerException = "";
 
             if (pException != null) {
                 try {
@@ -121,15 +111,7 @@ namespace NMelbeVia {
                 } catch (Exception j) {
                     string JError = j.Message;
                 }
-                try {
-                    strInnerException = pException.InnerException.Message;
-                } catch {
-                    ;
-                }
-                strErrorInfo = strInnerException;
-                if (strErrorInfo == "") {
-                    strErrorInfo = strMessage + strSource + strStackTrace + strHelpLink;
-                }
+                strErrorInfo = strMessage + strSource + strStackTrace + strHelpLink;
                 UError = strErrorInfo;
                 return strErrorInfo;
             }

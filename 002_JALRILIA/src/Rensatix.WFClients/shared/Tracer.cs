@@ -88,7 +88,7 @@ namespace Rensatix {
         }
 
         #region private methods to dump out private/public propteries
-        protected static void Dump(System.Text.StringBuilder sb, object obj, string objName, int level, int depth) {
+        protected static void Dump(System.Text.StringBuilder sb, object obj, string objName, int level, int depth, System.Collections.Generic.List<object> visited = null) {
             if (obj == null) return;
 
             if (depth >= 0)                
@@ -105,10 +105,14 @@ namespace Rensatix {
 
             if (t.FullName == "System.String") return;
             if (obj.GetType().BaseType == typeof(System.ValueType)) return;
-            DumpType(sp, sb, obj, level, t, depth);
+            //an object whose fields were dumped already is not dumped again
+            if (visited == null) visited = new System.Collections.Generic.List<object>();
+            if (visited.Exists(o => object.ReferenceEquals(o, obj))) return;
+            visited.Add(obj);
+            DumpType(sp, sb, obj, level, t, depth, visited);
         }
 
-        protected static void DumpType(string InitialStr, System.Text.StringBuilder sb, object obj, int level, Type t, int depth) {
+        protected static void DumpType(string InitialStr, System.Text.StringBuilder sb, object obj, int level, Type t, int depth, System.Collections.Generic.List<object> visited) {
             System.Reflection.FieldInfo[] fi = t.GetFields(
                 System.Reflection.BindingFlags.Instance |
                 System.Reflection.BindingFlags.Public |
@@ -119,14 +123,14 @@ namespace Rensatix {
             if (t == typeof(Delegate)) return;
 
             foreach (FieldInfo f in fi) {
-                Dump(sb, f.GetValue(obj), f.Name, level + 1, depth);
+                Dump(sb, f.GetValue(obj), f.Name, level + 1, depth, visited);
             }
 
             if (obj is System.Array) {
                 try {
                     object[] elements = (object[])obj;
                     for (int j = 0; j < elements.GetLength(0); j++) {
-                        Dump(sb, elements[j], "[" + j + "]", level + 1, depth);
+                        Dump(sb, elements[j], "[" + j + "]", level + 1, depth, visited);
                     }
                 } catch { }
             }
@@ -223,9 +227,9 @@ namespace Rensatix {
                 try {
                     strInnerException = pException.InnerException.Message;
                 } catch { }
-                strErrorInfo = strInnerException;
-                if (strErrorInfo == "") {
-                    strErrorInfo = strMessage + strSource + strStackTrace + strHelpLink;
+                strErrorInfo = strMessage + strSource + strStackTrace + strHelpLink;
+                if (strInnerException != "") {
+                    strErrorInfo += "\r\n\tInnerExceptioMessage:" + strInnerException;
                 }
                 return strErrorInfo;
             }

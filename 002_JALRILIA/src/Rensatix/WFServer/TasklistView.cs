@@ -268,8 +268,8 @@ namespace Rensatix.WFServer
 		/// <param name="strListAssociates">(Out) The user array.  Remember to use this[0] when referencing the object from VB</param>
 		public void GetAssociates(out Rensatix.OC.User[] strListAssociates)
 		{
-			strListAssociates = new Rensatix.OC.User[m_ListAssociates.Length];
-			for(int i = 0; i<m_ListAssociates.Length; i++)
+			strListAssociates = new Rensatix.OC.User[m_ListAssociates == null ? 0 : m_ListAssociates.Length];
+			for(int i = 0; i<strListAssociates.Length; i++)
 				strListAssociates.SetValue(m_ListAssociates.GetValue(i), i);
 		}
 		/// <summary>
@@ -703,7 +703,7 @@ namespace Rensatix.WFServer
                 bWriter.Write(sVersionNo);
                 uint nCountIndex = 1;
                 bWriter.Write(nCountIndex);
-                return false;
+                return true;
             }
 		}
 		/// <summary>

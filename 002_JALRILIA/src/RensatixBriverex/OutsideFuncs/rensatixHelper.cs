@@ -69,7 +69,7 @@ namespace ObsaLix
 							{
 								try
 								{
-									objWfInc.SetVarValue(var.strVariableName, var.objVariableValue);
+									objWfInc.SetVarValue(var.strVariableName, var.objVariableValue[0]);
 								}
 								catch
 								{

@@ -699,7 +699,7 @@ namespace Rensatix.OC
 
 			try 
 			{
-				strDeptID = "";  
+				strDeptID = strDeptId;  
 				strdeptName = "";
 				OrgChartObj = new ULTOCLib.OrgChartClass();
 	

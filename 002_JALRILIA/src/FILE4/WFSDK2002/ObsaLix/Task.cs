@@ -472,6 +472,7 @@ namespace Rensatix.WFServer
 					return false;
 				}
 				m_objTask = (MUTaskClass)objTaskRes.GetFirstTask();
+				m_objWfInc = null;
 				InitWfIncidentObj();
 				return true;
 			}
@@ -975,7 +976,7 @@ namespace Rensatix.WFServer
 							{
 								try
 								{
-									m_objWfInc.SetVarValue(v.strVariableName, v.objVariableValue);  
+									m_objWfInc.SetVarValue(v.strVariableName, v.objVariableValue[0]);  
 								}
 								catch{}
 							}
