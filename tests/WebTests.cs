@@ -230,6 +230,16 @@ namespace ObsaLix.Tests
 		}
 
 		[Fact]
+		public void AttachmentsDownloadAsTheyWereUploaded()
+		{
+			FormPage page = FormPage.Open("NewRequest.aspx?TaskID=S1&UserName=acc");
+			page = page.Post("Attachments1$btnUpload", null, "invoice #1.txt", Encoding.UTF8.GetBytes("invoice"));
+			page = page.Post("Attachments1$btnUpload", null, "page.aspx", Encoding.UTF8.GetBytes("<%= 6 * 7 %>"));
+			string[] links = Regex.Matches(page.strHtml, "<li><a href=\"([^\"]*)\">").Cast<Match>().Select(m => SiteFixture.Root + m.Groups[1].Value).ToArray();
+			Assert.Equal(new[] { "invoice", "<%= 6 * 7 %>" }, links.Select(l => new WebClient().DownloadString(l)));
+		}
+
+		[Fact]
 		public void DepartmentOutsideTheSwitchGivesAnEmptyPrefix()
 		{
 			FormPage sent = Submit("log", "Boxes");

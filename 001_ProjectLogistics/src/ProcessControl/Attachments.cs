@@ -57,7 +57,7 @@ namespace ProcessControl
 		{
 			writer.Write("<div class=\"attachments\" id=\"" + ClientID + "\"><ul>");
 			foreach (string strName in fld_ATTACHMENTS.Value.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
-				writer.Write("<li><a href=\"Attachments/" + HttpUtility.UrlPathEncode(strName) + "\">" + HttpUtility.HtmlEncode(strName.Substring(strName.IndexOf('_') + 1)) + "</a></li>");
+				writer.Write("<li><a href=\"Attachments/" + Uri.EscapeDataString(strName) + "\">" + HttpUtility.HtmlEncode(strName.Substring(strName.IndexOf('_') + 1)) + "</a></li>");
 			writer.Write("</ul>");
 			base.Render(writer);
 			writer.Write("</div>");
