@@ -51,7 +51,6 @@ namespace NMelbeVia {
             string strErrorInfo = "";
             string strMessage = "";
             string strSource = "";
-            
 
             if (pException != null) {
                 try {

@@ -74,7 +74,7 @@ namespace Rensatix {
             if (obj == null)
                 return "Nothing";
 
-            Dump(ret, obj, "[ObjectToDump]", 0, depth);
+            Dump(ret, obj, "[ObjectToDump]", 0, depth, new System.Collections.Generic.List<object>());
             return ret.ToString();
         }
 
@@ -88,7 +88,7 @@ namespace Rensatix {
         }
 
         #region private methods to dump out private/public propteries
-        protected static void Dump(System.Text.StringBuilder sb, object obj, string objName, int level, int depth, System.Collections.Generic.List<object> visited = null) {
+        protected static void Dump(System.Text.StringBuilder sb, object obj, string objName, int level, int depth, System.Collections.Generic.List<object> visited) {
             if (obj == null) return;
 
             if (depth >= 0)                
@@ -106,7 +106,6 @@ namespace Rensatix {
             if (t.FullName == "System.String") return;
             if (obj.GetType().BaseType == typeof(System.ValueType)) return;
             //an object whose fields were dumped already is not dumped again
-            if (visited == null) visited = new System.Collections.Generic.List<object>();
             if (visited.Exists(o => object.ReferenceEquals(o, obj))) return;
             visited.Add(obj);
             DumpType(sp, sb, obj, level, t, depth, visited);
