@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using GeneralFuncs;
-using NMelbeVia;
+using NErrorLog;
 using Rensatix;
 using Xunit;
 
@@ -35,9 +35,9 @@ namespace ObsaLix.Tests
 		}
 
 		[Fact]
-		public void MelbeViaLogsThroughOutputDebugString()
+		public void ErrorLogLogsThroughOutputDebugString()
 		{
-			CMelbeVia log = new CMelbeVia();
+			CErrorLog log = new CErrorLog();
 			log.logError("plain message");
 			Exception ex = new InvalidOperationException("outer", new ArgumentException("inner"));
 			log.logErrorEx(ex);

@@ -1,6 +1,6 @@
 using System;
 using Rensatix.WFServer;
-using NMelbeVia;
+using NErrorLog;
 using System.IO;
 
 namespace ObsaLix
@@ -11,14 +11,14 @@ namespace ObsaLix
 	[System.Runtime.InteropServices.ComVisibleAttribute(false)]
 	class HelperFuncs
 	{
-		private CMelbeVia mLog;
+		private CErrorLog mLog;
 
 		/// <summary>
 		/// constructor for HelperFunc class
 		/// </summary>
 		public HelperFuncs()
 		{
-			mLog = new CMelbeVia();
+			mLog = new CErrorLog();
 		}
 
 		/// <summary>
@@ -56,7 +56,7 @@ namespace ObsaLix
 			{
 				if (null == objWfInc || null == listVars)
 				{
-					CMelbeVia err = new CMelbeVia();
+					CErrorLog err = new CErrorLog();
 					err.logError("SetVars2Task::objWfInc==null || listVars==null");
 					return false;
 				}
@@ -92,7 +92,7 @@ namespace ObsaLix
 			}
 			catch(Exception e)
 			{
-				CMelbeVia err = new CMelbeVia();
+				CErrorLog err = new CErrorLog();
 				err.logErrorEx(e);
 			}
 			return true;

@@ -5,7 +5,7 @@ using System.Reflection;
 namespace Rensatix {
     public class Tracer {
 
-        private static TraceSwitch ultSwitch = new TraceSwitch("RensatixSwitch", "For different trace log levels");
+        private static TraceSwitch traceSwitch = new TraceSwitch("RensatixSwitch", "For different trace log levels");
 
         public enum Level {
             Error = 0,
@@ -140,16 +140,16 @@ namespace Rensatix {
         private static void writeToLevel(object sender, string text, Level level) {
             switch (level) {
                 case Tracer.Level.Warning:
-                    System.Diagnostics.Trace.WriteLineIf(ultSwitch.TraceWarning, text);
+                    System.Diagnostics.Trace.WriteLineIf(traceSwitch.TraceWarning, text);
                     break;
                 case Tracer.Level.Error:
-                    System.Diagnostics.Trace.WriteLineIf(ultSwitch.TraceError, text);
+                    System.Diagnostics.Trace.WriteLineIf(traceSwitch.TraceError, text);
                     break;
                 case Tracer.Level.Info:
-                    System.Diagnostics.Trace.WriteLineIf(ultSwitch.TraceInfo, text);
+                    System.Diagnostics.Trace.WriteLineIf(traceSwitch.TraceInfo, text);
                     break;
                 case Tracer.Level.Verbose:
-                    System.Diagnostics.Trace.WriteLineIf(ultSwitch.TraceVerbose, text);
+                    System.Diagnostics.Trace.WriteLineIf(traceSwitch.TraceVerbose, text);
                     break;
                 case Tracer.Level.Always:
                     System.Diagnostics.Trace.WriteLine(text);

@@ -1,4 +1,4 @@
-namespace ObroBex
+namespace Rensatix.Rules
 {
     public enum RULES_ACTIONTYPES {
         LA_STEPACTIVATED = 0,

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.Remoting;
 using Rensatix;
 using Rensatix.OC;
-using AlroNix;
 
 namespace Rensatix.WFServer {
 	/// This class represents all the properties and methods of a tasklist.

@@ -1,15 +1,15 @@
 using System.Runtime.InteropServices;
 
 
-namespace AlroNix
+namespace Rensatix
 {
 	[ComVisible(false)]
-	public class drareVex
+	public class VersionInfo
 	{
         public const string strAssemblyVersion = "7.0.1.0";
 		public const int ClientVersion = 0;
 
-        public drareVex()
+        public VersionInfo()
 		{			
 		}
 	}

@@ -2,11 +2,10 @@ using System;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
 using Rensatix;
-using AlroNix;
 
-namespace NMelbeVia {
+namespace NErrorLog {
     [ComVisible(false)]
-    public class CMelbeVia {
+    public class CErrorLog {
         private string m_strError;
 
         public string UError
@@ -19,7 +18,7 @@ namespace NMelbeVia {
             }
         }
 
-        public CMelbeVia() {
+        public CErrorLog() {
             if (Trace.Listeners.Count == 0) {
                 Trace.AutoFlush = true;
                 Trace.Indent();
