@@ -145,7 +145,7 @@ namespace Rensatix.OC
 			}
 			switch(viewInfo.m_iDueDateType)
 			{
-				case 1:
+				case DateType.None:
 					if (strConditionsMainClause.Length > 0) strConditionsMainClause+=" AND " ;
 					DateTime temp = DateTime.Today;
 					int nDay  = temp.Day;
@@ -184,7 +184,7 @@ namespace Rensatix.OC
 					strConditionsMainClause +="'"+SelectionVarPostTime+"'}";
 					strConditionsMainClause+=")";
 					break;
-				case 2:
+				case DateType.From:
 					if (strConditionsMainClause.Length > 0) strConditionsMainClause+=" AND " ;
 					DateTime temp1 = DateTime.FromOADate(viewInfo.m_DueDate_StartingFrom);
 					int nDay1  = temp1.Day;
@@ -223,7 +223,7 @@ namespace Rensatix.OC
 					strConditionsMainClause +="'"+SelectionVarPostTimeAT+"'}";
 					strConditionsMainClause+=")";
 					break;
-				case 3:
+				case DateType.Range:
 					if (strConditionsMainClause.Length > 0) strConditionsMainClause+=" AND " ;
 					DateTime temp2 = DateTime.FromOADate(viewInfo.m_DueDate_StartingFrom);
 					int nDay2  = temp2.Day;
@@ -263,7 +263,7 @@ namespace Rensatix.OC
 					strConditionsMainClause +="'"+SelectionVarPostTimeBT+"'}";
 					strConditionsMainClause+=")";
 					break;
-				case 4:
+				case DateType.Relative:
 					if (strConditionsMainClause.Length > 0) strConditionsMainClause+=" AND " ;
 					DateTime temp4 = DateTime.Now;
 					TimeSpan timeSpan =new TimeSpan(viewInfo.m_iStartingDaysOfDueDateRelativeFromToday,0,0,0);

@@ -111,21 +111,21 @@ namespace Rensatix.WFServer {
             try
             {
 				objStatusExpr = new MGlobalStructsLib.MUTaskFilterExpressionClass();
-				objStatusExpr.SetExpression7(131072u, 0, 1u);
+				objStatusExpr.SetExpression7((uint)MGlobalStructsLib.FilterFields.UFF_STATUS, (byte)MGlobalStructsLib.FilterCriteria.SFC_EQUAL, (uint)TaskStatuses.TASK_STATUS_ACTIVE);
 				object objStatusTfe = objStatusExpr.Serialize();
 				if (objStatusTfe == null) {
 					Tracer.Trace(this, "objTfe==null", Tracer.Level.Info);
 					return false;
 				}
 				objUserExprA = new MGlobalStructsLib.MUTaskFilterExpressionClass();
-				objUserExprA.SetExpression1(32768u, 1, strUser, "");
+				objUserExprA.SetExpression1((uint)MGlobalStructsLib.FilterFields.UFF_ASSIGNED_TO_USER, (byte)MGlobalStructsLib.FilterCriteria.SFC_NOT_EQUAL, strUser, "");
 				object objUserTfeA = objUserExprA.Serialize();
 				if (objUserTfeA == null) {
 					Tracer.Trace(this, "objTfe==null", Tracer.Level.Info);
 					return false;
 				}
 				objUserExprB = new MGlobalStructsLib.MUTaskFilterExpressionClass();
-				objUserExprB.SetExpression1(8192u, 0, strUser, "");
+				objUserExprB.SetExpression1((uint)MGlobalStructsLib.FilterFields.UFF_USER, (byte)MGlobalStructsLib.FilterCriteria.SFC_EQUAL, strUser, "");
 				object objUserTfeB = objUserExprB.Serialize();
 				if (objUserTfeB == null) {
 					Tracer.Trace(this, "objTfe==null", Tracer.Level.Info);

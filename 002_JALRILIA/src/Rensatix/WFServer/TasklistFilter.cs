@@ -153,7 +153,7 @@ namespace Rensatix.WFServer
 		{
 			this.m_dStartDate = startDate;
             this.m_dEndDate = endDate;
-			this.m_nDateType = 3;		// date range
+			this.m_nDateType = DateType.Range;		// date range
 		}
 		/// <summary>
 		/// Filters the tasklist to only show tasks or incidents
@@ -166,7 +166,7 @@ namespace Rensatix.WFServer
 		{
 			this.m_dStartDate = startDate;
 			this.m_dEndDate = this.m_dStartDate + dSpan;
-			this.m_nDateType = 3;		// date range
+			this.m_nDateType = DateType.Range;		// date range
 		}
 		/// <summary>
 		/// Filters the tasklist to only show tasks or incidents
@@ -175,7 +175,7 @@ namespace Rensatix.WFServer
 		/// </summary>
 		public void SetDateFilterToToday()
 		{
-			this.m_nDateType = 1;		// today
+			this.m_nDateType = DateType.None;		// today
 		}
 		/// <summary>
 		/// Filters the tasklist to only show tasks or incidents
@@ -186,7 +186,7 @@ namespace Rensatix.WFServer
 		public void SetDateFilterToSpecificDay(double dtSpecificDay)
 		{
             this.m_dStartDate = dtSpecificDay;
-			this.m_nDateType = 2;		// specific day
+			this.m_nDateType = DateType.From;		// specific day
 		}
 		/// <summary>
 		/// Filters the tasklist to only show tasks or incidents
@@ -198,7 +198,7 @@ namespace Rensatix.WFServer
 		/// <param name="nDaysAfter">Number of days relative to today</param>
 		public void SetDateFilterRelativeToToday(int nDaysAgo, int nDaysAfter)
 		{
-			this.m_nDateType = 4;		// relative to today
+			this.m_nDateType = DateType.Relative;		// relative to today
 			this.m_nStartingDaysOfDueDateRelativeFromToday = nDaysAgo;
 			this.m_nEndingDaysOfDueDateRelativeFromToday = nDaysAfter;
 		}

@@ -379,63 +379,51 @@ namespace Rensatix.WFServer
                 }
                 if ((m_TaskListFilterObj.nFiltersMask & Filters.nFilter_Initiate) == Filters.nFilter_Initiate)
                 {
-                    int nTempVal1 = 1;
-                    bWriter.Write(nTempVal1);
+                    bWriter.Write(Filters.nFilter_Initiate);
                 }
                 else
                 {
-                    int nTempVal1 = 0;
-                    bWriter.Write(nTempVal1);
+                    bWriter.Write(0);
                 }
                 if ((m_TaskListFilterObj.nFiltersMask & Filters.nFilter_Urgent) == Filters.nFilter_Urgent)
                 {
-                    int nTempVal2 = 2;
-                    bWriter.Write(nTempVal2);
+                    bWriter.Write(Filters.nFilter_Urgent);
                 }
                 else
                 {
-                    int nTempVal2 = 0;
-                    bWriter.Write(nTempVal2);
+                    bWriter.Write(0);
                 }
                 if ((m_TaskListFilterObj.nFiltersMask & Filters.nFilter_Overdue) == Filters.nFilter_Overdue)
                 {
-                    int nTempVal3 = 4;
-                    bWriter.Write(nTempVal3);
+                    bWriter.Write(Filters.nFilter_Overdue);
                 }
                 else
                 {
-                    int nTempVal3 = 0;
-                    bWriter.Write(nTempVal3);
+                    bWriter.Write(0);
                 }
                 if ((m_TaskListFilterObj.nFiltersMask & Filters.nFilter_Current) == Filters.nFilter_Current)
                 {
-                    int nTempVal4 = 8;
-                    bWriter.Write(nTempVal4);
+                    bWriter.Write(Filters.nFilter_Current);
                 }
                 else
                 {
-                    int nTempVal4 = 0;
-                    bWriter.Write(nTempVal4);
+                    bWriter.Write(0);
                 }
                 if ((m_TaskListFilterObj.nFiltersMask & Filters.nFilter_Complete) == Filters.nFilter_Complete)
                 {
-                    int nTempVal5 = 16;
-                    bWriter.Write(nTempVal5);
+                    bWriter.Write(Filters.nFilter_Complete);
                 }
                 else
                 {
-                    int nTempVal5 = 0;
-                    bWriter.Write(nTempVal5);
+                    bWriter.Write(0);
                 }
                 if ((m_TaskListFilterObj.nFiltersMask & Filters.nFilter_Archive) == Filters.nFilter_Archive)
                 {
-                    int nTempVal6 = 32;
-                    bWriter.Write(nTempVal6);
+                    bWriter.Write(Filters.nFilter_Archive);
                 }
                 else
                 {
-                    int nTempVal6 = 0;
-                    bWriter.Write(nTempVal6);
+                    bWriter.Write(0);
                 }
                 if (m_TaskListFilterObj.strProcessNameFilter == null)
                     m_TaskListFilterObj.strProcessNameFilter = "";
