@@ -8,7 +8,7 @@ namespace Rensatix.WFServer
 
     [Guid("0D93A8BE-72E2-4e12-9FAF-92E24239D164")]
 	[ClassInterface(ClassInterfaceType.None)]
-[global::System.Serializable]
+[Serializable]
 	public class Incident : MarshalByRefObject, IIncident
 	{
 		internal MGlobalStructsLib.MCUIncidentClass m_objIncident;
@@ -1121,9 +1121,8 @@ namespace Rensatix.WFServer
                         }
                     }
                 }
-                catch (Exception ex)
+                catch
                 {
-                    string strMesg = ex.Message;
                 }
                 finally
                 {

@@ -32,9 +32,8 @@ namespace Rensatix
 				}
 				return ResMngr.GetString(strResouceName) ;
 			}
-			catch(Exception ex)
+			catch
 			{
-				string strErr = ex.Message ;
 			}
 			return "" ;
 		}
@@ -49,9 +48,8 @@ namespace Rensatix
 				}
 				return ResMngr.GetString(strResouceName) ;
 			}
-			catch(Exception ex)
+			catch
 			{
-				string strErr = ex.Message ;
 			}
 			return "" ;
 		}

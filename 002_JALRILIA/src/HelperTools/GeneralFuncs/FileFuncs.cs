@@ -27,29 +27,29 @@ namespace GeneralFuncs
 			uint iSize32;
 			byte iSize8 = bReader.ReadByte();
 
-			if( iSize8 < (byte) 255)
+			if( iSize8 < 255)
 			{
-				return (long) iSize8;
+				return iSize8;
 			}
 
-			iSize32 = (uint) bReader.ReadUInt16();
+			iSize32 = bReader.ReadUInt16();
 
 			if( iSize32 == 65534)
 			{
 				bUnicode = true;
 				iSize8 = bReader.ReadByte();
 			
-				if( iSize8 < (byte) 255)
+				if( iSize8 < 255)
 				{
-					return (long) iSize8;
+					return iSize8;
 				}
 
-				iSize32 = (uint) bReader.ReadUInt16();
+				iSize32 = bReader.ReadUInt16();
 			}
 
-			if( iSize32 < (uint) 65535)
+			if( iSize32 < 65535)
 			{
-				return (long) iSize32;
+				return iSize32;
 			}
 
 			iSize64 = bReader.ReadUInt32();
@@ -74,10 +74,6 @@ namespace GeneralFuncs
 			}
 			else
 			{
-				System.Globalization.CultureInfo Culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
-
-				Culture.ToString();
-
 				byte [] cByte = bReader.ReadBytes( (int) iStrLength);
 				Encoding cEncoding = new System.Text.UTF8Encoding( );
 				char[] cUTFC = new char [iStrLength + 1];

@@ -54,26 +54,14 @@ namespace NErrorLog {
             if (pException != null) {
                 try {
                     strMessage = "\r\n" + pException.Message;
-                } catch (Exception g) {
-                    string GError = g.Message;
+                } catch {
                 }
 
                 try {
                     strSource = "\r\n\t\tSource:" + pException.Source;
-                } catch (Exception h) {
-                    string HError = h.Message;
+                } catch {
                 }
 
-                try {
-                    string strStackTrace = "\r\n\t\tStackTrace:" + pException.StackTrace;
-                } catch (Exception i) {
-                    string IError = i.Message;
-                }
-                try {
-                    string strHelpLink = "\r\n\t\tHelpLink:" + pException.HelpLink;
-                } catch (Exception j) {
-                    string JError = j.Message;
-                }
                 strErrorInfo = strMessage + strSource;
                 UError = strErrorInfo;
                 return strErrorInfo;
@@ -90,24 +78,20 @@ namespace NErrorLog {
             if (pException != null) {
                 try {
                     strMessage = "\r\n" + pException.Message;
-                } catch (Exception g) {
-                    string GError = g.Message;
+                } catch {
                 }
 
                 try {
                     strSource = "\r\n\t\tSource:" + pException.Source;
-                } catch (Exception h) {
-                    string HError = h.Message; 
+                } catch {
                 }
                 try {
                     strStackTrace = "\r\n\t\tStackTrace:" + pException.StackTrace;
-                } catch (Exception i) {
-                    string IError = i.Message; 
+                } catch {
                 }
                 try {
                     strHelpLink = "\r\n\t\tHelpLink:" + pException.HelpLink;
-                } catch (Exception j) {
-                    string JError = j.Message;
+                } catch {
                 }
                 strErrorInfo = strMessage + strSource + strStackTrace + strHelpLink;
                 UError = strErrorInfo;

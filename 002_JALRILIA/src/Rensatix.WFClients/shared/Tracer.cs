@@ -203,25 +203,21 @@ namespace Rensatix {
             if (pException != null) {
                 try {
                     strMessage = "\r\n" + pException.Message;
-                } catch (Exception g) {
-                    string GError = g.Message;
+                } catch {
                 }
 
                 try {
                     strSource = "\r\n\t\tSource:" + pException.Source;
-                } catch (Exception h) {
-                    string HError = h.Message;
+                } catch {
                 }
 
                 try {
                     strStackTrace = "\r\n\t\tStackTrace:" + pException.StackTrace;
-                } catch (Exception i) {
-                    string IError = i.Message;
+                } catch {
                 }
                 try {
                     strHelpLink = "\r\n\t\tHelpLink:" + pException.HelpLink;
-                } catch (Exception j) {
-                    string JError = j.Message;
+                } catch {
                 }
                 try {
                     strInnerException = pException.InnerException.Message;

@@ -73,8 +73,8 @@ namespace Rensatix.OC
 				for (i=0; i<count; i++)
 				{
 					Department newDep = new Department() ;
-					Int16 X	 = br.ReadInt16() ;
-					Int16 X1 = br.ReadInt16() ;
+					br.ReadInt16() ;	//Major Version
+					br.ReadInt16() ;	//Minor version
 					newDep.strDepartmentName  = strf.ReadCString(br) ;
 					if (newDep.strDepartmentName != null)
 					{
@@ -142,8 +142,8 @@ namespace Rensatix.OC
 
 				for (i=0; i<nCount; i++)
 				{
-					Int16 X	 = br.ReadInt16() ;
-					Int16 X1 = br.ReadInt16() ;
+					br.ReadInt16() ;	//Major Version
+					br.ReadInt16() ;	//Minor version
 					User newUser = new User() ;
 
 					//user name
@@ -249,8 +249,8 @@ namespace Rensatix.OC
 				uint i;
 				for (i=0; i<nCount; i++)
 				{
-					Int16 X	 = br.ReadInt16() ;
-					Int16 X1 = br.ReadInt16() ;
+					br.ReadInt16() ;	//Major Version
+					br.ReadInt16() ;	//Minor version
 					User newUser = new User() ;
 					
 					//departemnt name
@@ -407,8 +407,8 @@ namespace Rensatix.OC
 				int nValidCount = 0;
 				for (uint i=0; i<nCount; i++)
 				{
-					Int16 X	 = br.ReadInt16() ;
-					Int16 X1 = br.ReadInt16() ;
+					br.ReadInt16() ;	//Major Version
+					br.ReadInt16() ;	//Minor version
 					int nType = 0;
 					User newUser = new User() ;
 			

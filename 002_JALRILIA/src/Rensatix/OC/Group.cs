@@ -146,8 +146,8 @@ namespace Rensatix.OC
 					m_GroupMembers = new GroupMember[nMembersCount] ;
 					for (uint i=0; i<nMembersCount; i++)
 					{
-						Int16 X	 = br.ReadInt16() ;
-						Int16 X1 = br.ReadInt16() ;
+						br.ReadInt16() ;	//Major Version
+						br.ReadInt16() ;	//Minor version
 						GroupMember newMember = new GroupMember() ;
 						newMember.strMemberName =strf.ReadCString(br)  ;					
 						newMember.strFullName =strf.ReadCString(br)  ;

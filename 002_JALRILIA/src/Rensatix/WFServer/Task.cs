@@ -231,8 +231,6 @@ namespace Rensatix.WFServer
 						break;
 					}
 					DataboundInfo objDataboundInfo = new DataboundInfo(objDBColumn);   
-					if(objDataboundInfo.strColumnName == null);
-					if(objDataboundInfo.objColumnValue == null);
 					if(objDBColumn != null)
 						if (Marshal.IsComObject(objDBColumn)) Marshal.ReleaseComObject(objDBColumn);
 					m_listDataboundColumns.SetValue(objDataboundInfo, index);
@@ -518,7 +516,7 @@ namespace Rensatix.WFServer
 				}
 				if(listVars != null)
 				{
-					if(!HelperFuncs.SetVars2Task(listVars, (UServLib.ITaskInfo)m_objWfInc))
+					if(!HelperFuncs.SetVars2Task(listVars, m_objWfInc))
 					{
 						strError = "!SetVars2SS";
 						Tracer.Trace(this, strError, Tracer.Level.Error);
@@ -599,7 +597,7 @@ namespace Rensatix.WFServer
 				}
 				if(listVars != null)
 				{
-					if(!HelperFuncs.SetVars2Task(listVars, (UServLib.ITaskInfo)m_objWfInc))
+					if(!HelperFuncs.SetVars2Task(listVars, m_objWfInc))
 					{
 						strError = "!SetVars2SS";
 						Tracer.Trace(this, strError, Tracer.Level.Error);
@@ -679,7 +677,7 @@ namespace Rensatix.WFServer
 				}
 				if(listVars != null)
 				{
-					if(!HelperFuncs.SetVars2Task(listVars, (UServLib.ITaskInfo)m_objWfInc))
+					if(!HelperFuncs.SetVars2Task(listVars, m_objWfInc))
 					{
 						strError = "!SetVars2SS";
 						Tracer.Trace(this, strError, Tracer.Level.Error);
@@ -726,7 +724,7 @@ namespace Rensatix.WFServer
 				}
 				if(listVars != null)
 				{
-					if(!HelperFuncs.SetVars2Task(listVars, (UServLib.ITaskInfo)m_objWfInc))
+					if(!HelperFuncs.SetVars2Task(listVars, m_objWfInc))
 					{
 						strError = "!SetVars2SS";
 						Tracer.Trace(this, strError, Tracer.Level.Error);
