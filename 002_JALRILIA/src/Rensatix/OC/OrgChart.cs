@@ -852,11 +852,11 @@ namespace Rensatix.OC
 				MemoryStream MemoryStreamObj = new MemoryStream(ObjByteArr);
 				BinaryReader BinaryReaderObj = new BinaryReader(MemoryStreamObj);
 				GeneralFuncs.strFuncs strFuncsObj = new GeneralFuncs.strFuncs();
-				short nMajor;
-				short nMinor = BinaryReaderObj.ReadInt16();  //Major Version
-				nMajor = BinaryReaderObj.ReadInt16();  //Minor version
+				short nMinor;
+				short nMajor = BinaryReaderObj.ReadInt16();  //Major Version
+				nMinor = BinaryReaderObj.ReadInt16();  //Minor version
 
-				if(nMinor == 5 && nMajor == 3)
+				if(nMajor == 5 && nMinor == 3)
 				{
 					uint nViewCount = BinaryReaderObj.ReadUInt32();
 					listOfViews = new ViewInfo[nViewCount];		
@@ -2241,11 +2241,9 @@ namespace Rensatix.OC
 			objFStream2.Close();
 			wrtFile.Delete();
 
-			Object wrObj = new Object();
-			wrObj = FileByteArr;		
 			wrtFile.Delete();
 
-			orgChartObj.SetClientViews((byte)ULTOCLib.eSorts.SortbyNone,0, strUserName, 0, wrObj);		
+			orgChartObj.SetClientViews((byte)ULTOCLib.eSorts.SortbyNone,0, strUserName, 0, FileByteArr);		
 
 			if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
 

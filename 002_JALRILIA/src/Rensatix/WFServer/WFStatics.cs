@@ -32,11 +32,6 @@ namespace Rensatix.WFServer
 		public static int nFilter_Archive = 32;
 	}
 
-	/// <summary>
-	/// Step type for a specific step, expressed as an enumeration.  The list below
-	/// is not the entirety of the list.  Scripting language should check for ints from
-	/// 2 - 7.
-	/// </summary>
     [System.Runtime.InteropServices.ComVisible(false)]
 	public class TaskStatus
 	{
@@ -57,6 +52,11 @@ namespace Rensatix.WFServer
 		public const int Relative = 4;	// relative to today
 	}
 
+	/// <summary>
+	/// Step type for a specific step, expressed as an enumeration.  The list below
+	/// is not the entirety of the list.  Scripting language should check for ints from
+	/// 2 - 7.
+	/// </summary>
     [System.Runtime.InteropServices.ComVisible(false)]
 	public class StepTypes
 	{
