@@ -170,10 +170,10 @@ namespace Rensatix.OC
 				System.IO.BinaryReader		BinRecordReader				= new System.IO.BinaryReader(sysMemoryStream1);
 				GeneralFuncs.strFuncs	objGenFuncs				= new GeneralFuncs.strFuncs();
 				
-				System.Int16	objMINOR = BinRecordReader.ReadInt16();
-				System.Int16	objMAJOR = BinRecordReader.ReadInt16();
+				System.Int16	nMajor = BinRecordReader.ReadInt16();
+				System.Int16	nMinor = BinRecordReader.ReadInt16();
 				
-				if ((objMINOR == 5 && objMAJOR == 3))
+				if ((nMajor == 5 && nMinor == 3))
 				{
 					System.UInt32 n = BinRecordReader.ReadUInt32();
 					
@@ -353,11 +353,8 @@ namespace Rensatix.OC
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				strDepartment	= "";
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
-					System.Resources.ResourceManager resman = new
-						System.Resources.ResourceManager("ObsaLix.ObsaLixRes",
-						System.Reflection.Assembly.GetExecutingAssembly());
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
 				}
@@ -414,11 +411,8 @@ namespace Rensatix.OC
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				DepartmentList = null;
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
-					System.Resources.ResourceManager resman = new
-						System.Resources.ResourceManager("ObsaLix.ObsaLixRes",
-						System.Reflection.Assembly.GetExecutingAssembly());
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
 				}
@@ -471,11 +465,8 @@ namespace Rensatix.OC
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				GroupList = null;
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
-					System.Resources.ResourceManager resman = new
-						System.Resources.ResourceManager("ObsaLix.ObsaLixRes",
-						System.Reflection.Assembly.GetExecutingAssembly());
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
 				}
@@ -539,11 +530,8 @@ namespace Rensatix.OC
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				JFGList = null;
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
-					System.Resources.ResourceManager resman = new
-						System.Resources.ResourceManager("ObsaLix.ObsaLixRes",
-						System.Reflection.Assembly.GetExecutingAssembly());
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
 				}
@@ -586,11 +574,8 @@ namespace Rensatix.OC
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				strSupervisor = "";
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
-					System.Resources.ResourceManager resman = new
-						System.Resources.ResourceManager("ObsaLix.ObsaLixRes",
-						System.Reflection.Assembly.GetExecutingAssembly());
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
 				}
@@ -636,11 +621,8 @@ namespace Rensatix.OC
 			catch (System.Runtime.InteropServices.COMException comEx)
 			{
 				strSupervisor = "";
-				if (comEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (comEx.ErrorCode == -2147467259)
 				{
-					System.Resources.ResourceManager resman = new
-						System.Resources.ResourceManager("ObsaLix.ObsaLixRes",
-						System.Reflection.Assembly.GetExecutingAssembly());
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
 				}
@@ -698,7 +680,7 @@ namespace Rensatix.OC
 			catch (System.Runtime.InteropServices.COMException comEx)
 			{
 				strSupervisor = null;
-				if (comEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (comEx.ErrorCode == -2147467259)
 				{
 					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
@@ -739,7 +721,7 @@ namespace Rensatix.OC
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
 					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
@@ -835,7 +817,7 @@ namespace Rensatix.OC
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				SubOrdinatesArr = null;
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
 					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
@@ -961,7 +943,7 @@ namespace Rensatix.OC
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
 					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
@@ -1024,11 +1006,8 @@ namespace Rensatix.OC
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				strManager = "";
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
-					System.Resources.ResourceManager resman = new
-						System.Resources.ResourceManager("ObsaLix.ObsaLixRes",
-						System.Reflection.Assembly.GetExecutingAssembly());
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
 				}
@@ -1076,11 +1055,8 @@ namespace Rensatix.OC
 			catch (System.Runtime.InteropServices.COMException comEx)
 			{
 				strManager = "";
-				if (comEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (comEx.ErrorCode == -2147467259)
 				{
-					System.Resources.ResourceManager resman = new
-						System.Resources.ResourceManager("ObsaLix.ObsaLixRes",
-						System.Reflection.Assembly.GetExecutingAssembly());
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
 				}
@@ -1114,11 +1090,8 @@ namespace Rensatix.OC
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
-					System.Resources.ResourceManager resman = new
-						System.Resources.ResourceManager("ObsaLix.ObsaLixRes",
-						System.Reflection.Assembly.GetExecutingAssembly());
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
 				}
@@ -1150,11 +1123,8 @@ namespace Rensatix.OC
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				strExactUser = "";
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
-					System.Resources.ResourceManager resman = new
-						System.Resources.ResourceManager("ObsaLix.ObsaLixRes",
-						System.Reflection.Assembly.GetExecutingAssembly());
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
 				}
@@ -1216,7 +1186,7 @@ namespace Rensatix.OC
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
 					Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
 					return false;
@@ -1356,7 +1326,7 @@ namespace Rensatix.OC
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				UserPrefs = null;
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
@@ -1484,7 +1454,7 @@ namespace Rensatix.OC
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
@@ -1518,7 +1488,7 @@ namespace Rensatix.OC
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
 					string strError = Resources.GetString("Error4");
 					throw new System.Runtime.InteropServices.COMException(strError, COMEx.ErrorCode);
@@ -1571,7 +1541,7 @@ namespace Rensatix.OC
 			}
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
 					string strError = Resources.GetString("Error4");
 					throw new System.Runtime.InteropServices.COMException(strError, COMEx.ErrorCode);
@@ -1606,7 +1576,7 @@ namespace Rensatix.OC
 			catch(System.Runtime.InteropServices.COMException COMEx)
 			{
 				taskListViewObj = null;
-				if (COMEx.ErrorCode == unchecked((int)(-2147467259)))
+				if (COMEx.ErrorCode == -2147467259)
 				{
 					string strError = Resources.GetString("Error2");
 					throw new System.Runtime.InteropServices.COMException(strError, -1);
