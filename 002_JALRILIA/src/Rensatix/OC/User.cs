@@ -1241,9 +1241,9 @@ namespace Rensatix.OC
 
 					GeneralFuncs.strFuncs	objGenFuncs			= new GeneralFuncs.strFuncs();
 
-					System.Int16 nMINOR		= BinRecordReader.ReadInt16();
 					System.Int16 nMAJOR		= BinRecordReader.ReadInt16();
-					if ((nMINOR == 5 || nMAJOR == 3))
+					System.Int16 nMINOR		= BinRecordReader.ReadInt16();
+					if ((nMAJOR == 5 || nMINOR == 3))
 					{
 						System.Int64 lCount = BinRecordReader.ReadInt32();
 						objGenFuncs.ReadCString(BinRecordReader);
@@ -1355,11 +1355,11 @@ namespace Rensatix.OC
 
 				GeneralFuncs.strFuncs		objGenFuncs				= new GeneralFuncs.strFuncs();
 
-				System.Int16 MINOR						= 5;
-				System.Int16 MAJOR						= 3;
+				System.Int16 MAJOR						= 5;
+				System.Int16 MINOR						= 3;
 
-				BinWriteredTmp.Write(MINOR);
 				BinWriteredTmp.Write(MAJOR);
+				BinWriteredTmp.Write(MINOR);
 
 				if (oUserPref.AssociatesList != null) 
 				{
@@ -1395,8 +1395,8 @@ namespace Rensatix.OC
 					for(int i=0;i < oUserPref.AssociatesList.Length; i++)
 					{
 						User oAssociate = new User();
-						BinWriteredTmp.Write(MINOR);
 						BinWriteredTmp.Write(MAJOR);
+						BinWriteredTmp.Write(MINOR);
 
 						oAssociate = (User)oUserPref.AssociatesList.GetValue(i);
 						if (oAssociate.m_strUserFullName != null) 
