@@ -295,7 +295,7 @@ namespace Rensatix.WFServer
 					if (Marshal.IsComObject(m_objIncident)) Marshal.ReleaseComObject(m_objIncident);
 				}
 				m_objIncident = new MGlobalStructsLib.MCUIncidentClass();
-				m_objIncident.DeSerialize((object)objIncident);
+				m_objIncident.DeSerialize(objIncident);
 				
 			}
 			catch(Exception e)
@@ -346,7 +346,7 @@ namespace Rensatix.WFServer
 			}
 			if(objTasks.GetTasksCount() > 0)
 			{	
-				objTask = (Task)objTasks.GetFirstTask();
+				objTask = objTasks.GetFirstTask();
 				objTask.Abort(out strError);
 				return true;
 			}
@@ -466,8 +466,7 @@ namespace Rensatix.WFServer
                 {
                     MGlobalStructsLib.MCUIncidentStatusClass incStatus = new MGlobalStructsLib.MCUIncidentStatusClass();
                     incStatus.DeSerialize(objIncStatus);
-                    Incident.Status tempStat = new Incident.Status(incStatus, m_objIncident);
-                    objStatus = tempStat; 
+                    objStatus = new Incident.Status(incStatus, m_objIncident);
                 }
 				return true;
 			}
@@ -490,7 +489,7 @@ namespace Rensatix.WFServer
 
         internal void InitPropsFromUServIncObj()
         {
-            object objVal = default(object);
+            object objVal = null;
             try
             {
                 m_objIncident = new MGlobalStructsLib.MCUIncidentClass();
@@ -943,7 +942,7 @@ namespace Rensatix.WFServer
             try
             {
                 objIOEInc.FindIncident(strProcess, nIncident, false);
-                objIOEInc.EventForContext = (int)nEventType;
+                objIOEInc.EventForContext = nEventType;
                 objWFSIncInfo.InitFromEngineIncident(0, (UServLib.IIncident)objIOEInc);
                 objIncident = new Incident();
                 objIncident.InitFromUserv_Internal(objWFSIncInfo);
@@ -968,9 +967,9 @@ namespace Rensatix.WFServer
                 try
                 {
                     objIOETask = (OENGINELib.TaskClass)objIOEInc.GetTask(strTaskId, false);
-                    objIOETask.EventForContext = (int)nEventType;
-                    objIOEInc.TaskForContext = (OENGINELib.Task)objIOETask;
-                    objIOETask.SetEvalInfoForEvent((int)nEventType, dt, null); 
+                    objIOETask.EventForContext = nEventType;
+                    objIOEInc.TaskForContext = objIOETask;
+                    objIOETask.SetEvalInfoForEvent(nEventType, dt, null); 
                     objWFSInfo.InitFromEngineTask((UServLib.ITask)objIOETask, (UServLib.IIncident)objIOEInc);
                     objTask = new Task();
                     objTask.InitFromUserv_Internal(objWFSInfo);

@@ -27,7 +27,7 @@ namespace Rensatix.OC
 				m_strDepartmentName = value ;
 				if ((m_strDepartmentID != null)) return;
 				ULTOCLib.OrgChart newObj =new ULTOCLib.OrgChartClass() ;
-				((ULTOCLib.IOrgChart)newObj).GetDepartmentID((byte)0, 0u, m_strDepartmentName, ref m_strDepartmentID ) ;
+				((ULTOCLib.IOrgChart)newObj).GetDepartmentID(0, 0u, m_strDepartmentName, ref m_strDepartmentID ) ;
 
 			}
 		}
@@ -61,7 +61,7 @@ namespace Rensatix.OC
 			try
 			{
 				ULTOCLib.OrgChart newObj =new ULTOCLib.OrgChartClass() ;
-				((ULTOCLib.IOrgChart)newObj).GetDepartments ((byte)0, 0u, m_strDepartmentID, ref objArr) ;
+				((ULTOCLib.IOrgChart)newObj).GetDepartments (0, 0u, m_strDepartmentID, ref objArr) ;
 				byte[] dataArr	= (byte[])objArr ;
 				MemoryStream ms ;
 				ms				= new MemoryStream(dataArr) ;
@@ -129,7 +129,7 @@ namespace Rensatix.OC
 			try
 			{
 				ULTOCLib.OrgChart objOrgChart =new ULTOCLib.OrgChartClass() ;
-				((ULTOCLib.IOrgChart)objOrgChart).GetPersonBelow ((byte)0, 0u, -1, m_strDepartmentID, ref objArr) ;
+				((ULTOCLib.IOrgChart)objOrgChart).GetPersonBelow (0, 0u, -1, m_strDepartmentID, ref objArr) ;
 				byte[] dataArr	= (byte[])objArr ;
 				MemoryStream ms ;
 				ms				= new MemoryStream(dataArr) ;
@@ -169,7 +169,7 @@ namespace Rensatix.OC
 							break ;
 						default	:
 							//department name
-							((ULTOCLib.IOrgChart)objOrgChart).GetPersonDepartment((byte)0, 0u, newUser.nUserID, ref strDeptName) ;
+							((ULTOCLib.IOrgChart)objOrgChart).GetPersonDepartment(0, 0u, newUser.nUserID, ref strDeptName) ;
 							newUser.strDepartmentName = strDeptName ;
 							objTempUsers[i] = newUser ;
 							nValidCount++ ;							
@@ -230,7 +230,7 @@ namespace Rensatix.OC
 					return false ;
 				}
 				ULTOCLib.OrgChart newObj =new ULTOCLib.OrgChartClass() ;
-				((ULTOCLib.IOrgChart)newObj).GetDepartmentMembers2 ((byte)0, 0u, m_strDepartmentName, ref objArr);
+				((ULTOCLib.IOrgChart)newObj).GetDepartmentMembers2 (0, 0u, m_strDepartmentName, ref objArr);
 				if ((objArr == null)) 
 				{
 					UserList = null ;
@@ -395,8 +395,8 @@ namespace Rensatix.OC
 			try
 			{
 				ULTOCLib.OrgChart objOrgChart =new ULTOCLib.OrgChartClass();
-				if (this.strDepartmentID == null || this.strDepartmentID == "") ((ULTOCLib.IOrgChart)objOrgChart).GetDepartmentID((byte)0, 0u, this.strDepartmentName, ref this.m_strDepartmentID);
-				((ULTOCLib.IOrgChart)objOrgChart).GetDepartmentMembers ((byte)0, 0u, this.m_strDepartmentID, ref objArr);
+				if (this.strDepartmentID == null || this.strDepartmentID == "") ((ULTOCLib.IOrgChart)objOrgChart).GetDepartmentID(0, 0u, this.strDepartmentName, ref this.m_strDepartmentID);
+				((ULTOCLib.IOrgChart)objOrgChart).GetDepartmentMembers (0, 0u, this.m_strDepartmentID, ref objArr);
 				byte[] dataArr	= (byte[])objArr ;
 				MemoryStream ms ;
 				ms				= new MemoryStream(dataArr) ;

@@ -120,7 +120,7 @@ namespace Rensatix.OC
 				newObj =new ULTOCLib.OrgChartClass() ;
 				try
 				{
-					((ULTOCLib.IOrgChart)newObj).GetAllGroupPersonsWithWeights((byte)0, 0u, m_strGroupName, ref objArr) ;
+					((ULTOCLib.IOrgChart)newObj).GetAllGroupPersonsWithWeights(0, 0u, m_strGroupName, ref objArr) ;
 				}
 				catch(COMException ex)
 				{

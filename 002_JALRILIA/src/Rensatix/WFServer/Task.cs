@@ -442,7 +442,7 @@ namespace Rensatix.WFServer
 				if(strTaskId[0] == 'S')
 				{
 					objTLogServ.GetInitiateTasks((byte)ServProcessType.UPROC_REVC,   
-						(ushort)0,  
+						0,  
 						0, 
 						strUser, 
 						ref objTaskQryData, 
@@ -451,7 +451,7 @@ namespace Rensatix.WFServer
 				else
 				{
 					objTLogServ.GetTasks((byte)ServProcessType.UPROC_REVC,   
-						(ushort)0,  
+						0,  
 						0, 
 						strUser.Length > 0 ? strUser: this.strUser,
 						ref objTaskQryData, 
@@ -636,7 +636,7 @@ namespace Rensatix.WFServer
 			{
 				objTServ = new UTServClass();
 				objTServ.DeleteTask((byte)ServProcessType.UPROC_REVC,    
-						(ushort)0,			
+						0,			
 						0,					
 						strUser,				
 						strTaskId);
@@ -1276,7 +1276,7 @@ namespace Rensatix.WFServer
 			{   
 				objTServ = new UTServClass();
 				objTServ.AssignTask((byte)ServProcessType.UPROC_REVC, 
-									(ushort)0, 
+									0, 
 									0, 
 									strUser, 
 									strTaskId, 
@@ -1349,7 +1349,7 @@ namespace Rensatix.WFServer
 				{
 					objTServ = new UTServClass();
 					objTServ.GetTaskInterface((byte)ServProcessType.UPROC_REVC,  
-															 (ushort)0,	
+															 0,	
 															 strUser,
 															 strTaskId,
 															 ref m_objWfInc);
@@ -1388,7 +1388,7 @@ namespace Rensatix.WFServer
 			try
 			{
 				objTLogServ.GetNextQueTask( ( byte )ServProcessType.UPROC_REVC, 
-					( ushort )0,
+					0,
 					0,
 					strUserName,
 					ref objTaskData );
@@ -1435,7 +1435,7 @@ namespace Rensatix.WFServer
 			{   
 				objTServ = new UTServClass();
 				objTServ.PutTaskInQue((byte)ServProcessType.UPROC_REVC, 
-					                  (ushort)0, 
+					                  0, 
 					                  0, 
 					                  strUser, 
 					                  strTaskId); 
@@ -1480,7 +1480,7 @@ namespace Rensatix.WFServer
 			{   
 				objTServ = new UTLServClass();
 				objTServ.AssignTasks((byte)ServProcessType.UPROC_REVC, 
-					                  (ushort)0, 
+					                  0, 
 					                  0, 
 					                  strUser, 
 					                  listTaskIDs,
@@ -1525,7 +1525,7 @@ namespace Rensatix.WFServer
 
 				objTServ = new UTServClass();
 				objTServ.TakebackTask((byte)ServProcessType.UPROC_REVC, 
-								  (ushort)0, 
+								  0, 
 								  0, 
 								  strAssignedToUser, 
 								  strTaskId,
@@ -1559,7 +1559,7 @@ namespace Rensatix.WFServer
 				{
 					objTServ = new UTServClass();
 					objTServ.GetTaskInterface((byte)ServProcessType.UPROC_REVC,   
-															 (ushort)0,
+															 0,
 															 strAssignedToUser,
 															 strTaskId,
 															 ref m_objWfInc);
