@@ -121,17 +121,22 @@ namespace UServLib
 		}
 
 		/// <summary>
-		/// The filter of a view as the SDK stores the user's views (header 5, 3 and the views' records).
+		/// The filter of a view as the SDK stores the user's views (header 5, 3 and the views' records),
+		/// or in the older format it keeps (no header or record versions, strings as BinaryWriter writes them).
 		/// </summary>
 		private static MUTaskFilterClass ReadViewFilter(byte[] views, string strView)
 		{
 			BinaryReader br = new BinaryReader(new MemoryStream(views));
-			br.ReadInt32();
+			bool bOlder = br.ReadInt32() != (5 | 3 << 16);
+			if (bOlder)
+				br.BaseStream.Position = 0;
+			Func<BinaryReader, string> ReadCString = bOlder ? (Func<BinaryReader, string>)(r => r.ReadString()) : UTLServClass.ReadCString;
+			Action ReadVersion = () => { if (!bOlder) br.ReadInt32(); };
 			uint nCount = br.ReadUInt32();
 			for (uint i = 0; i < nCount; i++)
 			{
 				MUTaskFilterClass filter = new MUTaskFilterClass();
-				br.ReadInt32();
+				ReadVersion();
 				br.ReadInt32();
 				string strName = ReadCString(br);
 				ReadCString(br);
@@ -160,20 +165,20 @@ namespace UServLib
 					filter.AddSortOrder((uint)nSortColumn, (short)(nSortDirection == 2 ? 0 : 1));
 				for (int j = 0; j < nAssociates; j++)
 				{
-					br.ReadInt32();
+					ReadVersion();
 					ReadCString(br);
 					filter.AddUserFilter(ReadCString(br));
 					br.ReadInt32();
 				}
 				for (int j = 0; j < nColumns; j++)
 				{
-					br.ReadInt32();
+					ReadVersion();
 					ReadCString(br);
 					br.ReadBytes(13);
 				}
 				for (int j = 0; j < nButtons; j++)
 				{
-					br.ReadInt32();
+					ReadVersion();
 					ReadCString(br);
 					br.ReadBytes(8);
 				}

@@ -47,6 +47,13 @@ namespace ObsaLix.Tests
 			Assert.Equal("\r\nouter\r\n\t\tSource:", log.buildErrorString(ex));
 		}
 
+		[Fact]
+		public void ResourcesReadTheFileAsked()
+		{
+			Assert.Equal("The requested item was not found on the server.", Resources.GetString("Error2"));
+			Assert.Equal("", Resources.GetString("ObsaLix.NoSuchRes", "Error2"));
+		}
+
 		private class Dumped
 		{
 			private int m_nCount = 7;

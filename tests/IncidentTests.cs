@@ -78,6 +78,8 @@ namespace ObsaLix.Tests
 			first.GetIncidentStatus(out status);
 			Assert.Equal(IncidentStatuses.INCIDENT_STATUS_ABORTED, status.nIncidentStatus);
 			Assert.True(first.DeleteIncident(out strError));
+			Assert.False(first.DeleteIncident(out strError));
+			Assert.Equal("The requested item was not found on the server.", strError);
 			Assert.False(new Incident().LoadIncident("Expense", 1));
 			Assert.True(Load(2).GetIncidentStatus(out status));
 		}
@@ -157,8 +159,12 @@ namespace ObsaLix.Tests
 
 			byte[] blob = { 1, 2, 3 };
 			Assert.True(inc.CallDotNetCode(null, ref blob));
+			Assert.Null(blob);	// the buffer comes back as the reply, and the stand-in runs no code that replies
+			blob = new byte[] { 1, 2, 3 };
 			Assert.True(inc.CallDotNetCode(task, ref blob));
+			blob = new byte[] { 1, 2, 3 };
 			Assert.True(inc.CallWebService(ref blob));
+			Assert.Null(blob);
 			Assert.Equal(new[] { "DotNet:102::3", "DotNet:102:" + task.strTaskId + ":3", "WebService:102::3" }, Server.Current.Incidents[0].Calls);
 		}
 	}

@@ -87,6 +87,9 @@ namespace ObsaLix.Tests
 			Assert.True(group.IsMemberOfGroup("Fin Lead"));
 			Assert.False(group.IsMemberOfGroup("acc"));
 			Assert.Throws<COMException>(() => m_oc.GetGroup("Nobody", out group));
+			Group unknown = new Group();
+			unknown.strGroupName = "Nobody";
+			Assert.False(unknown.IsMemberOfGroup("cash"));
 
 			Assert.True(m_oc.GetJobFunctionGroupMembers("财务部*Accountant", out holders));
 			Assert.Equal(new[] { "acc", "cash" }, holders.Select(u => u.strUserName));

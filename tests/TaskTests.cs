@@ -53,6 +53,8 @@ namespace ObsaLix.Tests
 			Assert.True(init.SetVariableValue("NOTE", "taxi", out strError));
 			Assert.True(init.SetVariableValues("ITEMS", new object[] { "a", "b" }, out strError));
 			int nIncident = 0;
+			Assert.False(init.Send(new[] { Var("ITEMS") }, "memo", "Taxi fares", ref nIncident, out strError));
+			Assert.Equal("!SetVars2SS", strError);
 			Assert.True(init.Send(new[] { Var("AMOUNT", 120) }, "memo", "Taxi fares", ref nIncident, out strError));
 			Assert.Equal(1, nIncident);
 			Assert.Equal(2, Start("Hotel", 300));
@@ -77,6 +79,7 @@ namespace ObsaLix.Tests
 			Assert.False(check.GetVariableValue("NOPE", out objValue, out strError));
 			Assert.True(check.SetVariableValueAtIndex("ITEMS", "c", 2, out strError));
 			check.nPriority = 1;
+			Assert.ThrowsAny<Exception>(() => { new Task().strSummary = "no task"; });
 			Assert.True(check.Send(null, "ok", "Taxi fares", ref nIncident, out strError));
 
 			Tasklist list = new Tasklist();

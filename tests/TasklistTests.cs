@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Rensatix.OC;
 using Rensatix.WFServer;
@@ -111,6 +112,14 @@ namespace ObsaLix.Tests
 			Assert.Equal(0, assigned.GetTasksCount());
 			Assert.True(assigned.LoadAssignedTasks("Approvers"));
 			Assert.Equal(mine.strTaskId, assigned.GetFirstTask().strTaskId);
+
+			Task init = new Task();
+			Assert.True(init.InitializeFromInitiateTaskId("acc", "S1"));
+			int nIncident = 0;
+			string strError;
+			Assert.True(init.Send(null, null, "No amount", ref nIncident, out strError));
+			Assert.True(queue.LoadQueueTasks("fin"));
+			Assert.Equal("", queue.GetAt(1).DataBoundColumns.Single().strColumnValue);
 		}
 
 		[Fact]
@@ -192,6 +201,22 @@ namespace ObsaLix.Tests
 			Assert.True(view.SaveAs("Hotels", "cash"));
 			Assert.True(cash.GetViewList(out names));
 			Assert.Equal(new[] { "Hotels" }, names);
+
+			// views stored in the older format keep a column's data binding
+			WFServerStub.Server.Current.GetPerson("cash").objViews = new byte[4];
+			Assert.True(view.SaveAs("Older", "cash"));
+			TasklistView older;
+			Assert.True(cash.GetTaskListView("Older", out older));
+			older.GetColumnAt(8, out column);
+			Assert.Equal("AMOUNT", column.strName);
+			Assert.True(column.bDatabound);
+
+			// a view without a filter is not saved and leaves no temporary file behind (counted over ten tries,
+			// since other programs make and remove temporary files too)
+			int nTempFiles = Directory.GetFiles(Path.GetTempPath(), "tmp*").Length;
+			for (int i = 0; i < 10; i++)
+				Assert.False(new TasklistView().SaveAs("No filter", "cash"));
+			Assert.True(Directory.GetFiles(Path.GetTempPath(), "tmp*").Length - nTempFiles < 10);
 		}
 	}
 

@@ -114,6 +114,23 @@ namespace ObsaLix.Tests
 			Assert.Equal(4, cash.nUserID);
 			Assert.Equal("财务部", cash.strDepartmentName);
 			Assert.Equal("Accountant", cash.strJobFunction);
+
+			// preferences in the older format start with the associates' count, here 5
+			System.IO.MemoryStream ms = new System.IO.MemoryStream();
+			System.IO.BinaryWriter bw = new System.IO.BinaryWriter(ms);
+			bw.Write(5);
+			bw.Write("");
+			bw.Write("60");
+			for (int i = 0; i < 5; i++)
+			{
+				bw.Write("Ca Shier");
+				bw.Write("cash");
+				bw.Write(0);
+			}
+			WFServerStub.Server.Current.FindPerson("acc").objPrefs = ms.ToArray();
+			Assert.True(acc.GetUserPrefs(out prefs));
+			Assert.Equal("60", prefs.strRefreshRate);
+			Assert.Equal(5, prefs.AssociatesList.Count(u => u.strUserName == "cash" && u.nUserID == 4));
 		}
 
 		[Fact]

@@ -36,9 +36,15 @@ namespace ObsaLix
 
 			FileInfo info = new FileInfo(strFilePath);
 			FileStream stream = info.Open(FileMode.Create, FileAccess.Write);
-			Byte[] tmp = (Byte[])objData;
-			stream.Write(tmp, 0, tmp.Length);
-			stream.Close();
+			try
+			{
+				Byte[] tmp = (Byte[])objData;
+				stream.Write(tmp, 0, tmp.Length);
+			}
+			finally
+			{
+				stream.Close();
+			}
 
 			return true;
 		}
@@ -49,7 +55,7 @@ namespace ObsaLix
 		/// </summary>
 		/// <param name="listVars">variables to set</param>
 		/// <param name="objWfInc">task to receive the variables</param>
-		/// <returns>false if an argument is null, otherwise true</returns>
+		/// <returns>false if an argument is null or a variable could not be set, otherwise true</returns>
 		public static bool SetVars2Task(Variable[] listVars, UServLib.ITaskInfo objWfInc)
 		{
 			try
@@ -71,9 +77,11 @@ namespace ObsaLix
 								{
 									objWfInc.SetVarValue(var.strVariableName, var.objVariableValue[0]);
 								}
-								catch
+								catch(Exception e)
 								{
-									continue;
+									CErrorLog err = new CErrorLog();
+									err.logErrorEx(e);
+									return false;
 								}
 							}
 							else
@@ -82,8 +90,11 @@ namespace ObsaLix
 								{
 									objWfInc.SetVarValues(var.strVariableName, var.objVariableValue);
 								}
-								catch
+								catch(Exception e)
 								{
+									CErrorLog err = new CErrorLog();
+									err.logErrorEx(e);
+									return false;
 								}
 							}
 
@@ -94,6 +105,7 @@ namespace ObsaLix
 			{
 				CErrorLog err = new CErrorLog();
 				err.logErrorEx(e);
+				return false;
 			}
 			return true;
 		}

@@ -106,7 +106,9 @@ namespace Rensatix.WFServer
             if (m_objIRInfo != null)
             {
                 Tracer.Trace(this, "m_objIRInfo isn't null, going to release", Tracer.Level.Info);
-                return Marshal.IsComObject(m_objIRInfo) ? Marshal.ReleaseComObject(m_objIRInfo) : 0;
+                int nRefCount = Marshal.IsComObject(m_objIRInfo) ? Marshal.ReleaseComObject(m_objIRInfo) : 0;
+                m_objIRInfo = null;
+                return nRefCount;
             }
             return 0;
         }
@@ -412,7 +414,11 @@ namespace Rensatix.WFServer
 				IServ = new UServLib.UIServClass();
 				//delete the incident
 				Incident.Status objStatus;
-				GetIncidentStatus(out objStatus);
+				if (!GetIncidentStatus(out objStatus))
+				{
+					strError = Resources.GetString("Error2");
+					return false;
+				}
 
                 if ((objStatus.nIncidentStatus & (int)MGlobalStructsLib.COMMIT_FLAG.COMMIT_FLAG_RUNNING) != (int)MGlobalStructsLib.COMMIT_FLAG.COMMIT_FLAG_RUNNING)
                 {
@@ -428,7 +434,7 @@ namespace Rensatix.WFServer
 			}
 			catch(Exception e)
 			{
-				strError = "";
+				strError = e.Message;
                 if (Tracer.LogExceptionFalseOnEFAIL(this, e))
                 {
                     throw new Exception(e.Message);
@@ -850,30 +856,38 @@ namespace Rensatix.WFServer
             }
             ArrayList vars = new ArrayList();
             OENGINELib.ProcessdbClass objProcessdb = new OENGINELib.ProcessdbClass();
-            objProcessdb.LoadLatestMapRecord(strProcessName, true);
-            object objGLOBALDATA = null;
-            objProcessdb.GetProperty("GLOBALDATA", ref objGLOBALDATA);
-            OENGINELib.WfVarsClass objWfVars = new OENGINELib.WfVarsClass();
-            objWfVars.LoadVarsFromVariant(objGLOBALDATA);
-            int nIdx = 0;
-            string strVarName = null;
+            OENGINELib.WfVarsClass objWfVars = null;
             try
             {
-                while (true)
+                objProcessdb.LoadLatestMapRecord(strProcessName, true);
+                object objGLOBALDATA = null;
+                objProcessdb.GetProperty("GLOBALDATA", ref objGLOBALDATA);
+                objWfVars = new OENGINELib.WfVarsClass();
+                objWfVars.LoadVarsFromVariant(objGLOBALDATA);
+                int nIdx = 0;
+                string strVarName = null;
+                try
                 {
-                    int nTemp = nIdx;
-                    objWfVars.GetNextVariableName(ref nIdx, ref strVarName);
-                    if (nIdx == nTemp)
+                    while (true)
                     {
-                        break;
+                        int nTemp = nIdx;
+                        objWfVars.GetNextVariableName(ref nIdx, ref strVarName);
+                        if (nIdx == nTemp)
+                        {
+                            break;
+                        }
+                        vars.Add(strVarName);
                     }
-                    vars.Add(strVarName);
                 }
+                catch (Exception)
+                { }
             }
-            catch (Exception)
-            { }
-            if (Marshal.IsComObject(objProcessdb)) Marshal.ReleaseComObject(objProcessdb);
-            if (Marshal.IsComObject(objWfVars)) Marshal.ReleaseComObject(objWfVars);
+            finally
+            {
+                if (Marshal.IsComObject(objProcessdb)) Marshal.ReleaseComObject(objProcessdb);
+                if (objWfVars != null)
+                    if (Marshal.IsComObject(objWfVars)) Marshal.ReleaseComObject(objWfVars);
+            }
             return  (string[])vars.ToArray(typeof(string));
         }
 
@@ -885,6 +899,7 @@ namespace Rensatix.WFServer
                 return false;
             }
             int nFlags;
+            OENGINELib.IncidentClass objIn = null;
             try
             {
                 if (m_objIRInfo != null) {
@@ -896,7 +911,7 @@ namespace Rensatix.WFServer
                     }
                     return true;
                 }
-                OENGINELib.IncidentClass objIn = new OENGINELib.IncidentClass();
+                objIn = new OENGINELib.IncidentClass();
                 objIn.FindIncident(strProcessName, nIncidentNo, false);
                 nFlags = 0;
                 objIn.GetStepStatus(strStepLabel, "", ref nStepStatus, ref nFlags);
@@ -904,11 +919,15 @@ namespace Rensatix.WFServer
                 {
                     nStepStatus = (int)UServLib.WFSTEP_STATUS.WF_ACT_COND_FALSE; 
                 }
-                if (Marshal.IsComObject(objIn)) Marshal.ReleaseComObject(objIn);
                 return true; 
             }
 			catch(Exception)
 			{}
+            finally
+            {
+                if (objIn != null)
+                    if (Marshal.IsComObject(objIn)) Marshal.ReleaseComObject(objIn);
+            }
 			return false;
         }
 
@@ -928,6 +947,7 @@ namespace Rensatix.WFServer
             {
                 arrStepLabels.Add(labelsArray.GetValue(i));
             }
+            if (Marshal.IsComObject(objStepdb)) Marshal.ReleaseComObject(objStepdb);
             return (string[])arrStepLabels.ToArray(typeof(string));
         }
 
@@ -1031,6 +1051,8 @@ namespace Rensatix.WFServer
                 //                                      int nSiteID, int nCltSessionID, unsigned int i_nEvent, ITask* i_pTaskInfo, IRIncidentInfo* i_pIRInc, SAFEARRAY** i_pData, SAFEARRAY** o_ppReply);
                 UMisc.CallDotNetCodeForTaskET(0, 0, (uint)m_objIRInfo.EventForContext, (UMSERVLib.ITaskInfo)objTask.m_objWfInc, (UMSERVLib.IRIncidentInfo)m_objIRInfo, blobTrn, ref objDotNetRet);
             }
+            blobTrn = (byte[])objDotNetRet;
+            if (Marshal.IsComObject(UMisc)) Marshal.ReleaseComObject(UMisc);
             return true;
         }
 
@@ -1041,6 +1063,8 @@ namespace Rensatix.WFServer
 
             //                                      int nSiteID, int nCltSessionID, unsigned int i_nEvent, IRIncidentInfo* i_pIRInc, SAFEARRAY** i_pData, SAFEARRAY** o_ppReply);
             UMisc.CallWebServiceForIncidentET(0, 0, (uint)m_objIRInfo.EventForContext, (UMSERVLib.IRIncidentInfo)m_objIRInfo, blobTrn, ref objDotNetRet);
+            blobTrn = (byte[])objDotNetRet;
+            if (Marshal.IsComObject(UMisc)) Marshal.ReleaseComObject(UMisc);
             return true; 
         }
         #endregion
@@ -1122,6 +1146,7 @@ namespace Rensatix.WFServer
                 }
                 catch
                 {
+                    throw;
                 }
                 finally
                 {

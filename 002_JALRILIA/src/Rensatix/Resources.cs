@@ -32,8 +32,9 @@ namespace Rensatix
 				}
 				return ResMngr.GetString(strResouceName) ;
 			}
-			catch
+			catch(Exception excep)
 			{
+				Tracer.LogException(null, excep);
 			}
 			return "" ;
 		}
@@ -42,14 +43,16 @@ namespace Rensatix
 		{
 			try
 			{
-				if (ResMngr == null)
+				ResourceManager objResMngr = ResMngr ;
+				if (objResMngr == null || objResMngr.BaseName != strResFile)
 				{
-					ResMngr = new ResourceManager(strResFile, Assembly.GetExecutingAssembly()) ;
+					objResMngr = new ResourceManager(strResFile, Assembly.GetExecutingAssembly()) ;
 				}
-				return ResMngr.GetString(strResouceName) ;
+				return objResMngr.GetString(strResouceName) ;
 			}
-			catch
+			catch(Exception excep)
 			{
+				Tracer.LogException(null, excep);
 			}
 			return "" ;
 		}

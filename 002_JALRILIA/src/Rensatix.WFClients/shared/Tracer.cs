@@ -119,7 +119,7 @@ namespace Rensatix {
 
             //if it is delegate then base 
             //that is base will be system.delegate then return            
-            if (t == typeof(Delegate)) return;
+            if (typeof(Delegate).IsAssignableFrom(t)) return;
 
             foreach (FieldInfo f in fi) {
                 Dump(sb, f.GetValue(obj), f.Name, level + 1, depth, visited);

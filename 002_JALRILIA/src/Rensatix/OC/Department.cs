@@ -28,6 +28,7 @@ namespace Rensatix.OC
 				if ((m_strDepartmentID != null)) return;
 				ULTOCLib.OrgChart newObj =new ULTOCLib.OrgChartClass() ;
 				((ULTOCLib.IOrgChart)newObj).GetDepartmentID(0, 0u, m_strDepartmentName, ref m_strDepartmentID ) ;
+				if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 
 			}
 		}
@@ -58,9 +59,10 @@ namespace Rensatix.OC
 		{
 			Tracer.Trace ( this , "Start...") ;
             object objArr = null;
+			ULTOCLib.OrgChart newObj = null ;
 			try
 			{
-				ULTOCLib.OrgChart newObj =new ULTOCLib.OrgChartClass() ;
+				newObj =new ULTOCLib.OrgChartClass() ;
 				((ULTOCLib.IOrgChart)newObj).GetDepartments (0, 0u, m_strDepartmentID, ref objArr) ;
 				byte[] dataArr	= (byte[])objArr ;
 				MemoryStream ms ;
@@ -87,7 +89,6 @@ namespace Rensatix.OC
 					br.ReadInt32() ;
 					subDepts[i] = newDep ;
 				}
-				if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 				Tracer.Trace ( this , "Return... True") ;
 				return true ;
 			}
@@ -109,6 +110,11 @@ namespace Rensatix.OC
 				subDepts = null ;
 				throw new Exception(ex.Message) ;
 			}
+			finally
+			{
+				if (newObj != null)
+					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
+			}
 		}
 
 
@@ -126,9 +132,10 @@ namespace Rensatix.OC
 			Tracer.Trace ( this , "Start...") ;
 			object objArr = null;
 			string strDeptName = null;
+			ULTOCLib.OrgChart objOrgChart = null ;
 			try
 			{
-				ULTOCLib.OrgChart objOrgChart =new ULTOCLib.OrgChartClass() ;
+				objOrgChart =new ULTOCLib.OrgChartClass() ;
 				((ULTOCLib.IOrgChart)objOrgChart).GetPersonBelow (0, 0u, -1, m_strDepartmentID, ref objArr) ;
 				byte[] dataArr	= (byte[])objArr ;
 				MemoryStream ms ;
@@ -186,7 +193,6 @@ namespace Rensatix.OC
 						k++;
 					}
 				}
-				if (Marshal.IsComObject(objOrgChart)) Marshal.ReleaseComObject(objOrgChart) ;
 			}
 			catch(COMException ex)
 			{
@@ -206,6 +212,11 @@ namespace Rensatix.OC
 				Users = null ;
 				throw new Exception(ex.Message) ;
 			}
+			finally
+			{
+				if (objOrgChart != null)
+					if (Marshal.IsComObject(objOrgChart)) Marshal.ReleaseComObject(objOrgChart) ;
+			}
 			Tracer.Trace ( this , "Return... True") ;
 			return true ;
 		}
@@ -220,6 +231,7 @@ namespace Rensatix.OC
 			Tracer.Trace ( this , "Start...") ;
 			object objArr = null;
             string exStr;
+			ULTOCLib.OrgChart newObj = null ;
 
 			try
 			{
@@ -229,12 +241,11 @@ namespace Rensatix.OC
 					Tracer.Trace ( this , "Return... False") ;
 					return false ;
 				}
-				ULTOCLib.OrgChart newObj =new ULTOCLib.OrgChartClass() ;
+				newObj =new ULTOCLib.OrgChartClass() ;
 				((ULTOCLib.IOrgChart)newObj).GetDepartmentMembers2 (0, 0u, m_strDepartmentName, ref objArr);
 				if ((objArr == null)) 
 				{
 					UserList = null ;
-					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 					Tracer.Trace ( this , "Return... False") ;
 					return false ;
 				}
@@ -302,7 +313,6 @@ namespace Rensatix.OC
 						k++;
 					}
 				}
-				if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 				Tracer.Trace ( this , "Return... True") ;
 				return true ;
 			}
@@ -320,6 +330,11 @@ namespace Rensatix.OC
 			{
 				UserList = null ;
 				throw new Exception(ex.Message) ;
+			}
+			finally
+			{
+				if (newObj != null)
+					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 			}
 		}
 
@@ -392,9 +407,10 @@ namespace Rensatix.OC
 		{
 			Tracer.Trace ( this , "Start...") ;
 			object objArr = null;
+			ULTOCLib.OrgChart objOrgChart = null ;
 			try
 			{
-				ULTOCLib.OrgChart objOrgChart =new ULTOCLib.OrgChartClass();
+				objOrgChart =new ULTOCLib.OrgChartClass();
 				if (this.strDepartmentID == null || this.strDepartmentID == "") ((ULTOCLib.IOrgChart)objOrgChart).GetDepartmentID(0, 0u, this.strDepartmentName, ref this.m_strDepartmentID);
 				((ULTOCLib.IOrgChart)objOrgChart).GetDepartmentMembers (0, 0u, this.m_strDepartmentID, ref objArr);
 				byte[] dataArr	= (byte[])objArr ;
@@ -431,7 +447,8 @@ namespace Rensatix.OC
 					switch (nType) 
 					{	
 						case 16 :
-							nValidCount++ ;
+							if (newUser.strJobFunction != null)
+								nValidCount++ ;
 							tempListArr[i] = newUser.strJobFunction ;
 							break ;
 						default	:
@@ -450,7 +467,6 @@ namespace Rensatix.OC
 					}
 					
 				}
-				if (Marshal.IsComObject(objOrgChart)) Marshal.ReleaseComObject(objOrgChart) ;
 				Tracer.Trace ( this , "Return... True") ;
 				return true ;
 			}
@@ -471,6 +487,11 @@ namespace Rensatix.OC
 			{
 				strDeptJobFnGpsArr = null ;
 				throw new Exception(ex.Message) ;
+			}
+			finally
+			{
+				if (objOrgChart != null)
+					if (Marshal.IsComObject(objOrgChart)) Marshal.ReleaseComObject(objOrgChart) ;
 			}
 		}
 	}

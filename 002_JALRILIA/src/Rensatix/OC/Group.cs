@@ -93,7 +93,7 @@ namespace Rensatix.OC
 			}
 			catch (COMException ex)
 			{
-				if (ex.ErrorCode == -2147467259) 
+				if (ex.ErrorCode == -2147467259 || ex.Message == Resources.GetString("Error2")) 
 				{
 					Tracer.Trace ( this , "Return... False") ;
 					return false;;
@@ -113,7 +113,7 @@ namespace Rensatix.OC
 		internal bool GetGroupMembers()
 		{
 			Tracer.Trace ( this , "Start...") ;
-			ULTOCLib.OrgChart newObj ;
+			ULTOCLib.OrgChart newObj = null ;
 			object objArr = null;
 			try
 			{
@@ -124,7 +124,6 @@ namespace Rensatix.OC
 				}
 				catch(COMException ex)
 				{
-					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 					if (ex.ErrorCode == -2147467259) 
 					{
 						string exStr = Resources.GetString("Error2") ;
@@ -161,14 +160,12 @@ namespace Rensatix.OC
 						m_GroupMembers[i] = newMember ;
 						
 					}
-					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 					Tracer.Trace ( this , "Return... True") ;
 					return true ;
 				}
 				else
 				{
 					m_GroupMembers = null ;
-					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 					Tracer.Trace ( this , "Return... False") ;
 					return false ;
 				}
@@ -190,6 +187,11 @@ namespace Rensatix.OC
 			{
 				m_GroupMembers = null ;
 				throw new Exception(ex.Message) ;
+			}
+			finally
+			{
+				if (newObj != null)
+					if (Marshal.IsComObject(newObj)) Marshal.ReleaseComObject(newObj) ;
 			}
 		}
 	}

@@ -25,7 +25,7 @@ namespace Rensatix.OC
 				Tracer.Trace(this,"Start...",Tracer.Level.Always);
 
 				object Obj = null;
-				ULTOCLib.OrgChart OrgChartObj;
+				ULTOCLib.OrgChart OrgChartObj = null;
 				string strUserName;
 				byte[] ObjByteArr;
 				MemoryStream MemoryStreamObj;
@@ -128,7 +128,6 @@ namespace Rensatix.OC
 						UserList[i] = (User) UserListArr[i];
 					}
 
-					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 
 
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
@@ -157,6 +156,11 @@ namespace Rensatix.OC
 					UserList = null;
 					throw new Exception(exp.Message);
 				}
+				finally
+				{
+					if(OrgChartObj != null)
+						if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
+				}
 			}
 	
 		/// <summary>
@@ -167,7 +171,7 @@ namespace Rensatix.OC
 			Tracer.Trace(this,"Start...",Tracer.Level.Always);
 
 			object Obj = null;
-			ULTOCLib.OrgChart OrgChartObj;
+			ULTOCLib.OrgChart OrgChartObj = null;
 			byte[] ObjByteArr;
 			MemoryStream MemoryStreamObj;
 			BinaryReader BinaryReaderObj;
@@ -228,7 +232,6 @@ namespace Rensatix.OC
 					UserList[i] = UserObj;
 				}
 
-				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 				return true;
@@ -255,6 +258,11 @@ namespace Rensatix.OC
 			{
 				UserList = null;
 				throw new Exception(exp.Message + " : "+ exp.StackTrace);
+			}
+			finally
+			{
+				if(OrgChartObj != null)
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 			}
 		}
 	
@@ -305,7 +313,7 @@ namespace Rensatix.OC
 
 
 			object Obj = null;  
-			ULTOCLib.OrgChart OrgChartObj;
+			ULTOCLib.OrgChart OrgChartObj = null;
 			byte[] ObjByteArr;
 			MemoryStream MemoryStreamObj;
 			BinaryReader BinaryReaderObj;
@@ -339,7 +347,6 @@ namespace Rensatix.OC
 					strGroupArr[i] = GroupObj.strGroupName;
 				}
 
-				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 				return true;
@@ -367,6 +374,11 @@ namespace Rensatix.OC
 				strGroupArr = null;
 				throw new Exception(exp.Message);
 			}
+			finally
+			{
+				if(OrgChartObj != null)
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
+			}
 
 		}
 		//---------------------------------------------------------------
@@ -376,7 +388,7 @@ namespace Rensatix.OC
 			Tracer.Trace(this,"Start...",Tracer.Level.Always);
 
 			object Obj = null;  
-			ULTOCLib.OrgChart OrgChartObj;
+			ULTOCLib.OrgChart OrgChartObj = null;
 			byte[] ObjByteArr;
 			MemoryStream MemoryStreamObj;
 			BinaryReader BinaryReaderObj;
@@ -409,13 +421,11 @@ namespace Rensatix.OC
 				if(GroupObj.strGroupName==strGroupName)
 				{
 					group = GroupObj;
-					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 					Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 					return true;
 				}				
 
 				group = null;
-				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 				Tracer.Trace(this,"Return... False",Tracer.Level.Always);
 				return false;
 			}
@@ -442,6 +452,11 @@ namespace Rensatix.OC
 				group = null;
 				throw new Exception(exp.Message);
 			}
+			finally
+			{
+				if(OrgChartObj != null)
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
+			}
 		}
 		//---------------------------------------------------------------
 		//---------------------------------------------------------------
@@ -449,7 +464,7 @@ namespace Rensatix.OC
 			String strFullName,int UserId, out User user) {
 
 			Tracer.Trace(this,"Start...",Tracer.Level.Always);
-			ULTOCLib.OrgChart OrgChartObj;
+			ULTOCLib.OrgChart OrgChartObj = null;
 
 
 
@@ -522,6 +537,11 @@ namespace Rensatix.OC
 				user = null;
 				throw new Exception(exp.Message);
 			}
+			finally
+			{
+				if(OrgChartObj != null)
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
+			}
 		}
 
 
@@ -533,7 +553,7 @@ namespace Rensatix.OC
 			
 			object Obj = null;
 			String strUserName;
-			ULTOCLib.OrgChart OrgChartObj;
+			ULTOCLib.OrgChart OrgChartObj = null;
 			byte[] ObjByteArr;
 			MemoryStream MemoryStreamObj;
 			BinaryReader BinaryReaderObj;
@@ -576,7 +596,6 @@ namespace Rensatix.OC
 
 				}
 
-				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 				return true;
@@ -604,6 +623,11 @@ namespace Rensatix.OC
 				DeptList = null;
 				throw new Exception(exp.Message);
 			}
+			finally
+			{
+				if(OrgChartObj != null)
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
+			}
 		}
 
 		//---------------------------------------------------------------
@@ -614,7 +638,7 @@ namespace Rensatix.OC
 			
 			object Obj = null;
 			String strUserName;
-			ULTOCLib.OrgChart OrgChartObj;
+			ULTOCLib.OrgChart OrgChartObj = null;
 			byte[] ObjByteArr;
 			MemoryStream MemoryStreamObj;
 			BinaryReader BinaryReaderObj;
@@ -657,7 +681,6 @@ namespace Rensatix.OC
 
 				}
 
-				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 				Tracer.Trace(this,"Return... True",Tracer.Level.Always);
 				return true;
 			}
@@ -683,6 +706,11 @@ namespace Rensatix.OC
 				DeptList = null;
 				throw new Exception(exp.Message);
 			}
+			finally
+			{
+				if(OrgChartObj != null)
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
+			}
 		}
 	 
 		//---------------------------------------------------------------
@@ -695,7 +723,7 @@ namespace Rensatix.OC
 
 			String strDeptID;
 			String strdeptName;
-			ULTOCLib.OrgChart OrgChartObj;
+			ULTOCLib.OrgChart OrgChartObj = null;
 
 			try 
 			{
@@ -768,6 +796,11 @@ namespace Rensatix.OC
 				}
 
 			}
+			finally
+			{
+				if(OrgChartObj != null)
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
+			}
 		}	
 
 
@@ -776,7 +809,7 @@ namespace Rensatix.OC
 		//---------------------------------------------------------------
 		internal bool GetViewList(string strUserName, out ViewInfo[] listOfViews)
 		{
-			ULTOCLib.OrgChartClass orgChartObj;
+			ULTOCLib.OrgChartClass orgChartObj = null;
 			object obj = null;
 
 			try
@@ -808,20 +841,17 @@ namespace Rensatix.OC
 							}
 						}
 					}
-					if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
 					return true;
 				}
 				else  
 				{
 					if(CreatDefaultView(strUserName, out listOfViews) == true)
 					{
-						if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
 						return true;
 					}
 					else
 					{
 						listOfViews = null;
-						if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
 						return false;
 					}							
 				}
@@ -835,6 +865,11 @@ namespace Rensatix.OC
 			{
 				listOfViews = null;
 				return false;
+			}
+			finally
+			{
+				if(orgChartObj != null)
+					if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
 			}
 		}
 
@@ -1110,6 +1145,7 @@ namespace Rensatix.OC
 							if(bDataBound != 0)
 							{
 								viewInfo.m_bDataBound = true;
+								columnInView.bDatabound = true;
 							}
 
 							int nColumnShow = BinaryReaderObjSwap.ReadInt32();

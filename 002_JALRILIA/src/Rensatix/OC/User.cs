@@ -1230,7 +1230,8 @@ namespace Rensatix.OC
 
 					if(record.Length == 0)
 					{
-						Tracer.Trace(this,"Return... False",Rensatix.Tracer.Level.Always);
+						if (System.Runtime.InteropServices.Marshal.IsComObject(cOrgChart)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cOrgChart);
+						Tracer.Trace(this,"Return... True",Rensatix.Tracer.Level.Always);
 						return true;
 					}
 
@@ -1243,7 +1244,7 @@ namespace Rensatix.OC
 
 					System.Int16 nMAJOR		= BinRecordReader.ReadInt16();
 					System.Int16 nMINOR		= BinRecordReader.ReadInt16();
-					if ((nMAJOR == 5 || nMINOR == 3))
+					if ((nMAJOR == 5 && nMINOR == 3))
 					{
 						System.Int64 lCount = BinRecordReader.ReadInt32();
 						objGenFuncs.ReadCString(BinRecordReader);

@@ -68,6 +68,7 @@ namespace Rensatix.WFServer
 				catch(Exception excep)
 				{
 					Tracer.LogExceptionFalseOnEFAIL(this, excep);
+					throw;
 				}
 			}
 		}
@@ -97,6 +98,7 @@ namespace Rensatix.WFServer
 				catch(Exception excep)
 				{
 					Tracer.LogExceptionFalseOnEFAIL(this, excep);
+					throw;
 				}
 			}
 		}
@@ -233,6 +235,7 @@ namespace Rensatix.WFServer
 					DataboundInfo objDataboundInfo = new DataboundInfo(objDBColumn);   
 					if(objDBColumn != null)
 						if (Marshal.IsComObject(objDBColumn)) Marshal.ReleaseComObject(objDBColumn);
+					objDBColumn = null;
 					m_listDataboundColumns.SetValue(objDataboundInfo, index);
 				}				
 				return true;
@@ -397,7 +400,9 @@ namespace Rensatix.WFServer
 			if(m_objWfInc != null)
 			{
 				Tracer.Trace(this, "m_objWfInc isn't null, going to release", Tracer.Level.Info);
-				return Marshal.IsComObject(m_objWfInc) ? Marshal.ReleaseComObject(m_objWfInc) : 0;
+				int nRefCount = Marshal.IsComObject(m_objWfInc) ? Marshal.ReleaseComObject(m_objWfInc) : 0;
+				m_objWfInc = null;
+				return nRefCount;
 			}
 			return 0;
 		}
@@ -470,7 +475,7 @@ namespace Rensatix.WFServer
 					return false;
 				}
 				m_objTask = (MUTaskClass)objTaskRes.GetFirstTask();
-				m_objWfInc = null;
+				Release_Internal();
 				InitWfIncidentObj();
 				return true;
 			}
@@ -575,7 +580,7 @@ namespace Rensatix.WFServer
 				return false;
 			}
 			m_objTask.tbstrAssignedToUser = strUserName;
-			m_objWfInc = null;
+			Release_Internal();
 			InitWfIncidentObj();
 			return Send(listVars, strMemo, strSummary, ref nParamIncidentNo, out strError);
 		}
@@ -1381,6 +1386,7 @@ namespace Rensatix.WFServer
 			if(EvaluateMethodAvailabilityForContext() == false)
 			{ 
 				strError = Resources.GetString("IDS_FUNC_NOTAVAILABLE");
+				if (Marshal.IsComObject(objTLogServ)) Marshal.ReleaseComObject(objTLogServ);
 				return false;
 			}
 

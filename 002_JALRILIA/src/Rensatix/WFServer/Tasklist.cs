@@ -162,6 +162,8 @@ namespace Rensatix.WFServer {
 					if (Marshal.IsComObject(objUserExprA)) Marshal.ReleaseComObject(objUserExprA);
 				if (objUserExprB != null)
 					if (Marshal.IsComObject(objUserExprB)) Marshal.ReleaseComObject(objUserExprB);
+				if (objStatusExpr != null)
+					if (Marshal.IsComObject(objStatusExpr)) Marshal.ReleaseComObject(objStatusExpr);
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace Rensatix.WFServer
 
 		public string strColumnName { get { return m_strColumnName; } }
 		public object objColumnValue { get { return m_objColumnValue; } }
-		public string strColumnValue { get { return m_objColumnValue.ToString(); } }
+		public string strColumnValue { get { return Convert.ToString(m_objColumnValue); } }
 		public int nType { get { return m_nType; } }
 
         /// <summary>

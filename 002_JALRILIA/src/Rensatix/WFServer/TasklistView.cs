@@ -298,9 +298,12 @@ namespace Rensatix.WFServer
 		/// <returns>True if successful, false if not</returns>
 		public bool SaveAs(string strViewName, string strUser)
 		{
+            ULTOCLib.OrgChartClass orgChartObj = null;
+            FileInfo fi = null;
+            BinaryWriter bWriter = null;
             try
             {
-                ULTOCLib.OrgChartClass					orgChartObj = new ULTOCLib.OrgChartClass();
+                orgChartObj = new ULTOCLib.OrgChartClass();
                 GeneralFuncs.strFuncs					strfuncs = new GeneralFuncs.strFuncs();
                 int										nval=0;
 
@@ -308,9 +311,9 @@ namespace Rensatix.WFServer
                 short									sVersion = 3;
 
                 string strTempFileName = System.IO.Path.GetTempFileName();
-                FileInfo fi = new FileInfo(strTempFileName);
+                fi = new FileInfo(strTempFileName);
                 FileStream strmTemp = fi.OpenWrite();
-                BinaryWriter bWriter = new BinaryWriter(strmTemp);
+                bWriter = new BinaryWriter(strmTemp);
                 bool bIsUnicodeVersion = ReWriteViews(bWriter, strUser);
 
                 if (bIsUnicodeVersion)
@@ -591,13 +594,21 @@ namespace Rensatix.WFServer
                 fi.Delete();
                 // saved
                 orgChartObj.SetClientViews(0, 0, strUser, 0, objBytes);
-                if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
                 return true;
             }
             catch (System.Exception exc)
             {
                 Tracer.LogExceptionFalseOnEFAIL(this, exc);
                 return false;
+            }
+            finally
+            {
+                if (bWriter != null)
+                    bWriter.Close();
+                if (fi != null)
+                    fi.Delete();
+                if (orgChartObj != null)
+                    if (Marshal.IsComObject(orgChartObj)) Marshal.ReleaseComObject(orgChartObj);
             }
 		}
 		/// <summary>
