@@ -2292,13 +2292,12 @@ namespace Rensatix.OC
 		//---------------------------------------------------------------
 		internal bool GetFullName(string strShortName, out string strFullName)
 		{
+			ULTOCLib.OrgChart OrgChartObj = null;
 			try
 			{				
-				ULTOCLib.OrgChart OrgChartObj;
 				OrgChartObj = new ULTOCLib.OrgChartClass();
 				OrgChartObj.ShortNameToFullName((byte)(ULTOCLib.eSorts.SortbyNone),0,
 												  strShortName, out strFullName);	
-				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 				return true;
 			}
 			catch(COMException exp)
@@ -2310,6 +2309,11 @@ namespace Rensatix.OC
 			{
 				strFullName = "";
 				throw new Exception(exp.Message);
+			}
+			finally
+			{
+				if(OrgChartObj != null)
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 			}
 		}
 
@@ -2317,13 +2321,12 @@ namespace Rensatix.OC
 		//---------------------------------------------------------------
 		internal bool GetUserID(string strShortName, out int iUserID)
 		{
+			ULTOCLib.OrgChart OrgChartObj = null;
 			try
 			{				
-				ULTOCLib.OrgChart OrgChartObj;
 				OrgChartObj = new ULTOCLib.OrgChartClass();
 				OrgChartObj.GetPersonID((byte)(ULTOCLib.eSorts.SortbyNone),0,
 												  strShortName, out iUserID);	
-				if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 				return true;
 			}
 			catch(COMException exp)
@@ -2335,6 +2338,11 @@ namespace Rensatix.OC
 			{
 				iUserID = 0;
 				throw new Exception(exp.Message);
+			}
+			finally
+			{
+				if(OrgChartObj != null)
+					if (Marshal.IsComObject(OrgChartObj)) Marshal.ReleaseComObject(OrgChartObj);
 			}
 		}
 
