@@ -73,29 +73,11 @@ namespace ObsaLix
 					{
 							if (1 == var.objVariableValue.GetLength(0))
 							{
-								try
-								{
-									objWfInc.SetVarValue(var.strVariableName, var.objVariableValue[0]);
-								}
-								catch(Exception e)
-								{
-									CErrorLog err = new CErrorLog();
-									err.logErrorEx(e);
-									return false;
-								}
+								objWfInc.SetVarValue(var.strVariableName, var.objVariableValue[0]);
 							}
 							else
 							{
-								try
-								{
-									objWfInc.SetVarValues(var.strVariableName, var.objVariableValue);
-								}
-								catch(Exception e)
-								{
-									CErrorLog err = new CErrorLog();
-									err.logErrorEx(e);
-									return false;
-								}
+								objWfInc.SetVarValues(var.strVariableName, var.objVariableValue);
 							}
 
 					}
